@@ -211,7 +211,7 @@ public class CoinShop : ShopScript
             productId = singleUseVGPackItemIDs[id];
 
             EventLog.Save(EventLog.EventType.ShopBuy, productId.ToString());
-            string currentGoodId = singleUseVGPackItemIDs[id];
+            string currentGoodId = singleUseVGItemIDs[id];
 
             if (singleUseVGPackItemNums.Length <= id)
             {
@@ -767,10 +767,10 @@ public class CoinShop : ShopScript
     }
 
     public void RefreshFragmentsByViewAd() {
-        Yodo1SDKHelper.OnADAwardSuccess = OnShowAdFinished;
-        Yodo1SDKHelper.OnADAwardFailed = OnShowAdAwardFailed;
-        Yodo1SDKHelper.OnShowFailed = OnShowAdFailed;
-        Yodo1SDKHelper.ShowAd("8");
+        TGSDKHelper.OnADAwardSuccess = OnShowAdFinished;
+        TGSDKHelper.OnADAwardFailed = OnShowAdAwardFailed;
+        TGSDKHelper.OnShowFailed = OnShowAdFailed;
+        TGSDKHelper.ShowAd("8");
     }
 
     void OnShowAdAwardFailed() {

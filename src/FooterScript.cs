@@ -147,7 +147,7 @@ public class FooterScript : MonoBehaviour
 					()=>{ // get stamina
 						// The reward handler is set before the ad is shown so it is in place when
 						// the ad reports success; it grants 1 stamina and records the time.
-						Yodo1SDKHelper.OnADAwardSuccess = () => {
+						TGSDKHelper.OnADAwardSuccess = () => {
 							EventLog.Save(EventLog.EventType.AdStamina, EventLog.AdStamina.Success.ToString());
 							int stamina = 1;
 							Game.instance.GiveFreeRealStamina(stamina);
@@ -157,7 +157,7 @@ public class FooterScript : MonoBehaviour
 							Game.instance.saveLocalUserData();
 						};
 						EventLog.Save(EventLog.EventType.AdStamina, EventLog.AdStamina.PopupClick.ToString());
-						Yodo1SDKHelper.ShowAd("5");
+						TGSDKHelper.ShowAd("5");
 					});
 			}else{ // 体力足够
 				Game.instance.ActiveStageId = StageAccessor.ENDLESS_STAGE_ID;

@@ -88,7 +88,7 @@ public class HeaderConfigScript : MonoBehaviour {
 			}
 		}
 
-		if (AchievementItem.CanGetLoginReward()) {
+		if (LoginAchievementItem.CanGetLoginReward()) {
 			hasNewLoginReward = true;
 		}
 

@@ -198,7 +198,7 @@ public class LoginAchievementItem : MonoBehaviour {
 			new EventLogData().SaveEventData(EventLogData.EventType.GetAchieveReward, "login times:" + times);
 			new EventLogData().SaveEventData(EventLogData.EventType.GetGiftTime, loginRewardNum[idx].ToString());
 
-			Soomla.Store.StoreInventory.GiveItem("good_revive", loginRewardNum[idx]);
+			Soomla.Store.StoreInventory.GiveItem("good_time_revive", loginRewardNum[idx]);
 		}
 		else if (loginRewardType [idx] >= 1000) {
 			new EventLogData().SaveEventData(EventLogData.EventType.GetAchieveReward, "login times:" + times);

@@ -89,9 +89,8 @@ public class TouchToStartLabelController : MonoBehaviour
             Game.instance.InitData(string.Empty);
         }
 
-        // Strictly greater: when r equals specialStartPercentage neither the hyper cube start nor
-        // this branch's intended path matches the Start test, and the coroutine path runs.
-        if (r > specialStartPercentage)
+        // The complement of the Start test: r below specialStartPercentage runs the hyper cube path.
+        if (r >= specialStartPercentage)
         {
             if(Game.instance.isFirstTime)
             {
