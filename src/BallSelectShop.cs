@@ -1,0 +1,44 @@
+using UnityEngine;
+using Soomla.Store;
+
+/// <summary>
+/// The ball panel's store: while the panel is in use it takes the store's purchase and error
+/// events (the coin shop takes them when it opens, through UnregistShop).
+/// </summary>
+public class BallSelectShop : ShopScript
+{
+	void OnEnable()
+	{
+		RegistShop();
+	}
+
+	protected override void Start()
+	{
+		base.Start();
+		RegistShop();
+	}
+
+	public void RegistShop()
+	{
+		StoreEvents.OnItemPurchased = OnStoreItemPurchased;
+		StoreEvents.OnUnexpectedStoreError = OnStoreUnexpectedStoreError;
+	}
+
+	public void UnregistShop()
+	{
+		StoreEvents.OnItemPurchased = delegate {};
+		StoreEvents.OnUnexpectedStoreError = delegate {};
+	}
+
+	public void OnBuyBallButtonPressed(int ballId)
+	{
+		RegistShop();
+		PurchaseBall(ballId);
+	}
+
+	public void OnUpgradeBallButtonPressed(int ballId)
+	{
+		RegistShop();
+		PurchaseBallLevelup(ballId);
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members; a component type to find on enemy prefabs (the share scene turns it off).
+/// </summary>
+public class EnemyBase : MonoBehaviour
+{
+}
