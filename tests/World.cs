@@ -24,6 +24,7 @@ public abstract class World : IDisposable
 		Soomla.Store.SoomlaStore.TestPays = false;
 		U8SDKInterface.TestPays = false;
 		UnityEngine.Random.InitState(1);
+		LocalizationManager.ReloadLanguageResource("EN");
 		Scenes.Start();
 	}
 
