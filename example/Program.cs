@@ -66,6 +66,7 @@ public static class Program
 			said += "error: " + e.GetType ().Name + ": " + e.Message + "\n";
 		}
 		Player.Frame (FRAME);
+		Scenes.PlayClips ();
 		Player.Frame (FRAME);
 		return said;
 	}
@@ -153,7 +154,12 @@ public static class Program
 		if (t.IsPrimitive) {
 			return Convert.ChangeType (s, t, c);
 		}
-		return null;
+		// An object is named by its path in the scene, or by a prefab's resource path.
+		GameObject go = Lookup (s) ?? Resources.Load (s) as GameObject;
+		if (go == null || t == typeof(GameObject)) {
+			return go;
+		}
+		return go.GetComponents<Component> ().FirstOrDefault (t.IsInstanceOfType);
 	}
 
 	static string Describe (object o)

@@ -41,6 +41,40 @@ public static class Scenes
 		}
 	}
 
+	/// <summary>
+	/// The home canvas's animation clips, which show and hide its panels (the shop's content).
+	/// </summary>
+	static readonly (string trigger, string panel, bool shown)[] clips = {
+		("Trigger_show_config", "Config", true), ("Trigger_hide_config", "Config", false),
+		("Trigger_show_rate", "Rate", true), ("Trigger_hide_rate", "Rate", false),
+		("Trigger_hide_achievements", "Achievements", false), ("Trigger_hide_shop", "Shop", false),
+	};
+
+	/// <summary>
+	/// Plays the clips of the triggers set on the home canvas's Animator since the last call.
+	/// </summary>
+	public static void PlayClips ()
+	{
+		GameObject canvas = Program.Lookup ("GameUI/Canvas");
+		if (canvas == null) {
+			return;
+		}
+		Animator animator = canvas.GetComponent<Animator> ();
+		foreach (var clip in clips) {
+			if (animator.GetBool (clip.trigger)) {
+				animator.ResetTrigger (clip.trigger);
+				Transform panel = canvas.transform.Find (clip.panel);
+				if (clip.panel == "Shop") {
+					foreach (Transform child in panel) {
+						child.gameObject.SetActive (clip.shown);
+					}
+				} else {
+					panel.gameObject.SetActive (clip.shown);
+				}
+			}
+		}
+	}
+
 	static readonly System.Collections.Generic.List<GameObject> roots = new System.Collections.Generic.List<GameObject> ();
 
 	/// <summary>
