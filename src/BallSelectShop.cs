@@ -30,6 +30,20 @@ public class BallSelectShop : ShopScript
 		StoreEvents.OnUnexpectedStoreError = delegate {};
 	}
 
+	/// <summary>
+	/// A bought ball joins the player's balls, those the power-up can feed.
+	/// </summary>
+	public override void OnStoreItemPurchased(PurchasableVirtualItem pvi, string payload)
+	{
+		int ballId = System.Array.IndexOf(ballItemIds, pvi.ItemId);
+		if (ballId >= 0 && !Game.instance.playerData.ball.ContainsKey(ballId)) {
+			Game.instance.playerData.ball[ballId] = new BallData();
+			Game.instance.saveLocalUserData();
+			BallSelectorPanelCtrl.instance.InitBallPanels();
+		}
+		base.OnStoreItemPurchased(pvi, payload);
+	}
+
 	public void OnBuyBallButtonPressed(int ballId)
 	{
 		RegistShop();
