@@ -42,11 +42,11 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// The home canvas's animation clips, which show and hide its panels (the shop's content).
+	/// The home canvas's animation clips, which show and hide its panels (the shop's content). The
+	/// rate panel's hide is left out: its store link waits on the panel while the clip plays.
 	/// </summary>
 	static readonly (string trigger, string panel, bool shown)[] clips = {
 		("Trigger_show_config", "Config", true), ("Trigger_hide_config", "Config", false),
-		("Trigger_show_rate", "Rate", true), ("Trigger_hide_rate", "Rate", false),
 		("Trigger_hide_achievements", "Achievements", false), ("Trigger_hide_shop", "Shop", false),
 	};
 
@@ -174,8 +174,9 @@ public static class Scenes
 	/// </summary>
 	static void BuildHome ()
 	{
-		Root ("HomeCamera").AddComponent<Camera> ();
-		GameObject cat = Root ("HomeCat");
+		// The cat stands under the home camera: Power-up hides the cat's parent, Home shows the camera.
+		GameObject cat = Root ("HomeCamera");
+		cat.AddComponent<Camera> ();
 		Add<HomeCatCtrl> (cat, "Cats");
 		for (int i = 0; i < HomeCatCtrl.CAT_NUM; i++) {
 			Node (cat, "Cats/Cat" + i);

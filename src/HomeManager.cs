@@ -23,7 +23,6 @@ public class HomeManager : MonoBehaviour
 
 	void Start()
 	{
-		RefreshText();
 		SetLocalizedSprites();
 		StartCoroutine(OfferPrompts());
 	}
@@ -48,8 +47,13 @@ public class HomeManager : MonoBehaviour
 		tr.Find("UserLevel").GetComponent<Text>().text = LocalizationManager.GetReplacableString("home_user_level", level.ToString());
 	}
 
+	/// <summary>
+	/// Everything shown in the current language, the texts and the logo; ConfigScript calls it when
+	/// the language changes.
+	/// </summary>
 	public void SetLocalizedSprites()
 	{
+		RefreshText();
 		tr.Find("Logo").GetComponent<Image>().sprite = Resources.Load<Sprite>("Sprite/Localized/home_logo_" + LocalizationManager.GetCurrentLanguage());
 	}
 }
