@@ -122,17 +122,6 @@ public class Game : MonoBehaviour
 		PlayerPrefs.Save();
 	}
 
-	/// <summary>
-	/// Saves stageSaveData and playerSaveData as the unfinished run.
-	/// </summary>
-	public void SaveTempData()
-	{
-		if (stageSaveData == null || playerSaveData == null) return;
-		PlayerPrefs.SetString(StageSaveDataKey, JsonMapper.ToJson(stageSaveData));
-		PlayerPrefs.SetString(PlayerSaveDataKey, JsonMapper.ToJson(playerSaveData));
-		PlayerPrefs.Save();
-	}
-
 	public void RemoveTempData()
 	{
 		stageSaveData = null;

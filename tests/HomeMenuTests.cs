@@ -18,7 +18,7 @@ public class HomeMenuTests : World
 		Game.instance.playerData.stageCleared[0] = 1;
 		save(Game.instance.playerData);
 		Game.instance.saveLocalUserData();
-		Game.instance.SaveTempData();
+		SaveRun();
 		PlayerPrefs.SetInt("ComicOnce", 1);
 		Do("click Canvas/Login/GuestButton");
 		Do("click Canvas/Dialog/OkButton");

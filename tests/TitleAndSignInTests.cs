@@ -22,7 +22,7 @@ public class TitleAndSignInTests : World
 		PlayerPrefs.SetInt("ComicOnce", 1);
 		save(Game.instance);
 		Game.instance.saveLocalUserData();
-		Game.instance.SaveTempData();
+		SaveRun();
 		Do("click Canvas/Login/GuestButton");
 		Do("click Canvas/Dialog/OkButton");
 		Do("wait 1.2");

@@ -41,6 +41,17 @@ public abstract class World : IDisposable
 		return Program.Run(command);
 	}
 
+	/// <summary>
+	/// Saves the guest's run as the in-game code leaves it, when there is one.
+	/// </summary>
+	protected static void SaveRun()
+	{
+		if (Game.instance.stageSaveData != null && Game.instance.playerSaveData != null) {
+			PlayerPrefs.SetString("StageSaveData", LitJson.JsonMapper.ToJson(Game.instance.stageSaveData));
+			PlayerPrefs.SetString("PlayerSaveData", LitJson.JsonMapper.ToJson(Game.instance.playerSaveData));
+		}
+	}
+
 	protected static string TextAt(string path)
 	{
 		return Program.Lookup(path).GetComponent<UnityEngine.UI.Text>().text;

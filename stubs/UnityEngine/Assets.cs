@@ -12,15 +12,12 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		byte[] data = new byte[0];
-		public TextAsset() { }
-		public TextAsset(string text) => data = Encoding.UTF8.GetBytes(text);
 		internal TextAsset(byte[] bytes) { data = bytes; }
 		public string text { get { var s = Encoding.UTF8.GetString(data); return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s; } }
-		public byte[] bytes => data;
 		public override string ToString() => text;
 	}
 	public class Sprite : Object { }
-	public class AudioClip : Object { public float length => 0; }
+	public class AudioClip : Object { }
 	public class RuntimeAnimatorController : Object { }
 
 	/// <summary>Files under the `Resources/` folder beside the running program (.txt/.json/.bytes: TextAsset, .png/.jpg:

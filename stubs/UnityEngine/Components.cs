@@ -18,12 +18,7 @@ namespace UnityEngine
 		public void ResetTrigger(string name) => values.Remove(name);
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { lastState = stateName; }
 		public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity) => lastState = stateName;
-		public void SetBool(string name, bool value) { values[name] = value; }
 		public bool GetBool(string name) => values.TryGetValue(name, out var v) && v is bool b && b;
-		public void SetInteger(string name, int value) => values[name] = value;
-		public int GetInteger(string name) => values.TryGetValue(name, out var v) && v is int i ? i : 0;
-		public void SetFloat(string name, float value) => values[name] = value;
-		public float GetFloat(string name) => values.TryGetValue(name, out var v) && v is float f ? f : 0;
 	}
 
 	public class AudioSource : Behaviour
@@ -50,7 +45,6 @@ namespace UnityEngine
 	{
 		public bool isPlaying { get; private set; } = true;
 		public bool enableEmission { get; set; } = true;
-		public void Play() => isPlaying = true;
 		public void Stop() { isPlaying = false; }
 	}
 

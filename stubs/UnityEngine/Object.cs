@@ -19,7 +19,6 @@ namespace UnityEngine
 		internal bool destroyed, dying;
 		string _name = "";
 		public virtual string name { get { return _name; } set { _name = value; } }
-		public int GetInstanceID() => id;
 		internal static bool Dead(Object o) => o is null || o.destroyed;
 		public static bool operator ==(Object a, Object b) { bool x = Dead(a), y = Dead(b); return x || y ? x && y : ReferenceEquals(a, b); }
 		public static bool operator !=(Object a, Object b) => !(a == b);
@@ -30,8 +29,6 @@ namespace UnityEngine
 		internal Object CloneRaw() { var o = (Object)MemberwiseClone(); o.id = ++lastId; o.name = name + "(Clone)"; return o; }
 
 		public static void Destroy(Object o) => Engine.Destroy(o);
-		public static void Destroy(Object o, float t) { if (t <= 0) Engine.Destroy(o); else Engine.timers.Add(new Engine.Timer { victim = o, at = Time.t + t }); }
-		public static void DestroyImmediate(Object o) => Engine.Destroy(o);
 		public static void DontDestroyOnLoad(Object o)
 		{
 			var g = o as GameObject ?? (o as Component)?.go;
@@ -39,15 +36,12 @@ namespace UnityEngine
 			if (g.transform._parent is object) Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects: keeping the root of " + g.name);
 			g.transform.root.go.kept = true;
 		}
-		public static Object Instantiate(Object original) => Engine.Copy(original, null, null, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Copy(original, null, position, rotation);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Engine.Copy(original, parent, position, rotation);
-		public static Object Instantiate(Object original, Transform parent) => Engine.Copy(original, parent, null, null);
-		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Copy(original, null, null, null); }
+		public static Object Instantiate(Object original) => Engine.Copy(original, null, null);
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Copy(original, position, rotation);
+		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Copy(original, null, null); }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object FindObjectOfType(Type t) => Engine.Live(t, true).FirstOrDefault();
 		public static T[] FindObjectsOfType<T>() where T : Object { return Engine.Live(typeof(T), true).Cast<T>().ToArray(); }
-		public static Object[] FindObjectsOfType(Type t) => Engine.Live(t, true).ToArray();
 	}
 
 	public sealed class GameObject : Object
@@ -78,14 +72,10 @@ namespace UnityEngine
 			self = value;
 			Engine.Changed(this, was);
 		}
-		public bool CompareTag(string t) => tag == t;
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 		public Component AddComponent(Type t)
 		{
-			foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var rt in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (rt != null && Get(rt) == null) AddComponent(rt);
 			var c = (Component)Activator.CreateInstance(t, true);
 			Engine.Attach(this, c);
 			if (c is MonoBehaviour m && activeInHierarchy) m.Wake();
@@ -95,7 +85,6 @@ namespace UnityEngine
 		public Component GetComponent(Type t) => Get(t) ?? (Engine.IsEngineComponent(t) ? AddComponent(t) : null);
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 		public T[] GetComponents<T>() => comps.Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
-		public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			var r = new List<Component>();
@@ -143,16 +132,12 @@ namespace UnityEngine
 		public GameObject gameObject => go;
 		public Transform transform => go.transform;
 		public override string name { get { return go.name; } set { go.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public bool CompareTag(string t) => go.tag == t;
 		/// <summary>Old shortcut for GetComponent&lt;Renderer&gt;().</summary>
 		public Renderer renderer => go.GetComponent<Renderer>();
-		public Component GetComponent(Type t) => go.GetComponent(t);
 		public T GetComponent<T>() => go.GetComponent<T>();
 		public T[] GetComponents<T>() => go.GetComponents<T>();
-		public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
 	}
 
 	/// <summary>Positions are translation only: position = parent's position + localPosition.</summary>
@@ -221,7 +206,6 @@ namespace UnityEngine
 	public class RectTransform : Transform
 	{
 		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
-		public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
 	}
 
 	public class Behaviour : Component
@@ -232,10 +216,9 @@ namespace UnityEngine
 			get { return _enabled; }
 			set { if (_enabled == value) return; _enabled = value; (this as MonoBehaviour)?.EnabledChanged(); }
 		}
-		public bool isActiveAndEnabled => _enabled && go.activeInHierarchy;
 	}
 
-	/// <summary>Messages (Awake, OnEnable, Start, Update, LateUpdate, OnDisable, OnDestroy, OnLevelWasLoaded) are
+	/// <summary>Messages (Awake, OnEnable, Start, Update, OnDisable, OnDestroy, OnLevelWasLoaded) are
 	/// found by reflection, private ones and base classes' included, as Unity does.</summary>
 	public class MonoBehaviour : Behaviour
 	{
@@ -249,15 +232,10 @@ namespace UnityEngine
 		internal void EnabledChanged() { if (!_enabled) Sleep(); else if (awoken && go.activeInHierarchy) Wake(); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartRoutine(this, routine);
-		public void StopCoroutine(Coroutine routine) { if (routine != null) Engine.Stop(routine); }
-		public void StopCoroutine(IEnumerator routine) { foreach (var c in Engine.routines.Where(c => ReferenceEquals(c.m, this) && c.e == routine).ToArray()) Engine.Stop(c); }
 		public void StopAllCoroutines() { Engine.StopAll(this); }
 
-		public void Invoke(string methodName, float time) { Engine.timers.Add(new Engine.Timer { m = this, method = methodName, at = Time.t + time, rate = -1 }); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.timers.Add(new Engine.Timer { m = this, method = methodName, at = Time.t + time, rate = repeatRate }); }
 		public void CancelInvoke() => Engine.timers.RemoveAll(t => ReferenceEquals(t.m, this));
-		public void CancelInvoke(string methodName) { Engine.timers.RemoveAll(t => ReferenceEquals(t.m, this) && t.method == methodName); }
-		public bool IsInvoking() => Engine.timers.Any(t => ReferenceEquals(t.m, this));
 		public bool IsInvoking(string methodName) => Engine.timers.Any(t => ReferenceEquals(t.m, this) && t.method == methodName);
 	}
 }

@@ -18,12 +18,12 @@ namespace UnityEngine
 	{
 		/// <summary>Builds the named scene's objects; called by Application.LoadLevel.</summary>
 		public static Action<string> SceneLoader;
-		/// <summary>One frame of `seconds`: time, pending Starts, Updates, invokes, coroutines, LateUpdates.
+		/// <summary>One frame of `seconds`: time, pending Starts, Updates, invokes, coroutines.
 		/// Blocks (up to 10 s real time) for WWWs that coroutines wait on.</summary>
 		public static void Frame(float seconds) => Engine.Frame(seconds);
 		/// <summary>Frames of 1/30 s until `seconds` have passed.</summary>
 		public static void Run(float seconds) { int n = (int)Math.Ceiling(seconds * 30 - 1e-3); for (int i = 0; i < n; i++) Engine.Frame(1f / 30); }
-		/// <summary>A tap: Input.GetMouseButtonUp(0) (and Down) is true during the next frame.</summary>
+		/// <summary>A tap: Input.GetMouseButtonUp(0) is true during the next frame.</summary>
 		public static void Touch() => Input.pending = true;
 		/// <summary>An object that Resources.Load(path) returns (a prefab). A GameObject becomes an asset: it never
 		/// wakes and is never destroyed by loads or Reset; add it before adding components to it.</summary>
@@ -33,42 +33,22 @@ namespace UnityEngine
 		public static void Reset() => Engine.Reset();
 	}
 
-	public class YieldInstruction { }
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour m; internal IEnumerator e;
 		internal bool done; internal object wait; internal double at; internal Coroutine parent; internal int stepped;
 	}
-	public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current => null;
-		public bool MoveNext() => keepWaiting;
-		public virtual void Reset() { }
-	}
-	public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		float s; double end = -1;
-		public WaitForSecondsRealtime(float time) => s = time;
-		public override bool keepWaiting { get { if (end < 0) end = Time.rt + s; return Time.rt + Engine.Eps < end; } }
-	}
-	public sealed class WaitUntil : CustomYieldInstruction { Func<bool> f; public WaitUntil(Func<bool> predicate) { f = predicate; } public override bool keepWaiting => !f(); }
+	public sealed class WaitForSeconds { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
 
 	/// <summary>Advanced only by Player.Frame (time by dt * timeScale), never by the wall clock.</summary>
 	public static class Time
 	{
-		internal static double t, rt, levelStart;
-		internal static float dt, udt;
+		internal static double t, rt;
+		internal static float dt;
 		internal static int frames;
 		public static float time => (float)t;
 		public static float deltaTime => dt;
-		public static float unscaledDeltaTime => udt;
-		public static float unscaledTime => (float)rt;
 		public static float realtimeSinceStartup => (float)rt;
-		public static float timeSinceLevelLoad => (float)(t - levelStart);
-		public static int frameCount => frames;
 		public static float timeScale { get; set; } = 1;
 	}
 
@@ -77,9 +57,6 @@ namespace UnityEngine
 		internal static bool pending, tap;
 		/// <summary>True in the frame after the host's Player.Touch().</summary>
 		public static bool GetMouseButtonUp(int button) => button == 0 && tap;
-		public static bool GetMouseButtonDown(int button) => button == 0 && tap;
-		public static bool GetMouseButton(int button) => button == 0 && tap;
-		public static Vector3 mousePosition => new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
 	}
 
 
@@ -102,13 +79,12 @@ namespace UnityEngine
 				return Path.Combine(string.IsNullOrEmpty(b) ? Path.GetTempPath() : b, "UnityStandIn", "Game");
 			}
 		}
-		public static bool isPlaying => true;
 	}
 
 	/// <summary>The engine's inner loop; not Unity API.</summary>
 	internal static class Engine
 	{
-		internal class Timer { internal MonoBehaviour m; internal string method; internal double at; internal float rate; internal Object victim; }
+		internal class Timer { internal MonoBehaviour m; internal string method; internal double at; internal float rate; }
 		internal const double Eps = 1e-5;
 		const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 		internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -170,11 +146,10 @@ namespace UnityEngine
 		internal static void Frame(float seconds)
 		{
 			Time.frames++;
-			Time.udt = seconds; Time.dt = seconds * Time.timeScale;
+			Time.dt = seconds * Time.timeScale;
 			Time.t += Time.dt; Time.rt += seconds;
 			Input.tap = Input.pending; Input.pending = false;
 			foreach (var m in behaviours.ToArray()) if (m.on && !m.started && !m.dying) { m.started = true; Call(m, "Start"); }
-			Each("FixedUpdate");
 			Each("Update");
 			RunTimers();
 			var waits = routines.Where(c => !c.done && c.wait is WWW w && !w.isDone).Select(c => ((WWW)c.wait).task).ToArray();
@@ -183,11 +158,9 @@ namespace UnityEngine
 			{
 				if (c.done || c.stepped == Time.frames) continue;
 				var w = c.wait;
-				bool go = w is WaitForSeconds ? Time.t + Eps >= c.at : w is Coroutine ? false : w is WWW www ? www.isDone
-					: w is CustomYieldInstruction cy ? !cy.keepWaiting : true;
+				bool go = w is WaitForSeconds ? Time.t + Eps >= c.at : w is Coroutine ? false : w is WWW www ? www.isDone : true;
 				if (go) Step(c);
 			}
-			Each("LateUpdate");
 		}
 		static void Each(string message) { foreach (var m in behaviours.ToArray()) if (m.on && m.started && !m.dying) Call(m, message); }
 		static void RunTimers()
@@ -195,8 +168,7 @@ namespace UnityEngine
 			foreach (var t in timers.ToArray())
 				for (int n = 0; n < 1000 && timers.Contains(t) && Time.t + Eps >= t.at; n++)
 				{
-					if (t.victim is object) { timers.Remove(t); Destroy(t.victim); break; }
-					if (t.rate < 0) timers.Remove(t); else t.at = t.rate > 0 ? t.at + t.rate : Time.t + 2 * Eps;
+					t.at = t.rate > 0 ? t.at + t.rate : Time.t + 2 * Eps;
 					if (!Call(t.m, t.method)) Debug.LogError("Trying to Invoke method: " + t.m.GetType().Name + "." + t.method + " couldn't be called.");
 					if (t.rate == 0) break;
 				}
@@ -227,8 +199,7 @@ namespace UnityEngine
 				if (c.done) return;
 				if (!more) { Finish(c); return; }
 				object y = c.e.Current;
-				if (y is CustomYieldInstruction cy) { if (!cy.keepWaiting) continue; }
-				else if (y is IEnumerator nested) y = StartRoutine(c.m, nested);
+				if (y is IEnumerator nested) y = StartRoutine(c.m, nested);
 				if (y is Coroutine n) { if (n.done) continue; n.parent = c; }
 				c.wait = y;
 				if (y is WaitForSeconds w) c.at = Time.t + w.seconds;
@@ -299,7 +270,6 @@ namespace UnityEngine
 			if (!levels.Contains(name)) levels.Add(name);
 			Application.loadedLevelName = name;
 			Application.loadedLevel = levels.IndexOf(name);
-			Time.levelStart = Time.t;
 			if (Player.SceneLoader != null) Player.SceneLoader(name); else Debug.LogWarning("Player.SceneLoader is not set: scene " + name + " is empty");
 			foreach (var g in survivors)
 				if (!g.dying && g.activeInHierarchy)
@@ -311,13 +281,13 @@ namespace UnityEngine
 			foreach (var g in objects.ToArray()) if (g.transform._parent is null && !g.dying && !g.asset) Destroy(g);
 			foreach (var c in routines.ToArray()) Stop(c);
 			timers.Clear(); levels.Clear();
-			Time.t = Time.rt = Time.levelStart = 0; Time.dt = Time.udt = 0; Time.frames = 0; Time.timeScale = 1;
+			Time.t = Time.rt = 0; Time.dt = 0; Time.frames = 0; Time.timeScale = 1;
 			Input.pending = Input.tap = false;
 			Application.loadedLevelName = ""; Application.loadedLevel = 0;
 		}
 
 		// ---- Instantiate: deep copy of a GameObject, its children and components ----
-		internal static Object Copy(Object o, Transform parent, Vector3? pos, Quaternion? rot)
+		internal static Object Copy(Object o, Vector3? pos, Quaternion? rot)
 		{
 			if (Object.Dead(o)) throw new ArgumentException("The Object you want to instantiate is null.");
 			var src = o as GameObject ?? (o as Component)?.go;
@@ -326,7 +296,6 @@ namespace UnityEngine
 			var root = Clone(src, map);
 			root.name = src.name + "(Clone)";
 			foreach (var kv in map.ToArray()) if (kv.Key is Component c && !(c is Transform)) CopyFields(c, kv.Value, map, 0);
-			if (parent is object) root.transform.SetParent(parent, false);
 			if (pos.HasValue) root.transform.position = pos.Value;
 			if (rot.HasValue) root.transform.rotation = rot.Value;
 			if (root.activeInHierarchy) Activate(root);
@@ -336,7 +305,7 @@ namespace UnityEngine
 		{
 			var g = new GameObject(s.name) { self = s.self, tag = s.tag };
 			var a = (RectTransform)s.transform; var b = (RectTransform)g.transform;
-			b.localPosition = a.localPosition; b.localRotation = a.localRotation; b.localScale = a.localScale; b.sizeDelta = a.sizeDelta;
+			b.localPosition = a.localPosition; b.localRotation = a.localRotation; b.localScale = a.localScale;
 			map[s] = g; map[a] = b;
 			foreach (var c in s.comps.ToArray())
 			{
@@ -349,7 +318,7 @@ namespace UnityEngine
 			foreach (var k in s.transform.kids) { var kg = Clone(k.go, map); kg.transform._parent = b; b.kids.Add(kg.transform); }
 			return g;
 		}
-		/// <summary>Copies what Unity serializes: public or [SerializeField] fields of storable types (all storable
+		/// <summary>Copies what Unity serializes: public fields of storable types (all storable
 		/// fields of engine types); references into the copied hierarchy point to the copies.</summary>
 		static void CopyFields(object a, object b, Dictionary<object, object> map, int depth)
 		{
@@ -357,7 +326,7 @@ namespace UnityEngine
 			{
 				bool engine = t.Assembly == typeof(Engine).Assembly && (t.Namespace ?? "").StartsWith("UnityEngine");
 				foreach (var f in t.GetFields(All | BindingFlags.DeclaredOnly))
-					if (!f.IsInitOnly && !f.IsNotSerialized && Storable(f.FieldType) && (engine || f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
+					if (!f.IsInitOnly && !f.IsNotSerialized && Storable(f.FieldType) && (engine || f.IsPublic))
 						f.SetValue(b, CopyValue(f.GetValue(a), map, depth));
 			}
 		}

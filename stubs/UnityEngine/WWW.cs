@@ -12,17 +12,15 @@ namespace UnityEngine
 {
 	/// <summary>GET, or POST with a body (a WWWForm's form-encoded fields). A coroutine that yields it resumes once
 	/// it isDone; Player.Frame waits for it (up to 10 s).</summary>
-	public class WWW : IDisposable
+	public class WWW
 	{
 		static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 		internal readonly Task task;
 		volatile bool done;
 		string _text = "", _error;
-		byte[] _bytes = new byte[0];
 
 		public WWW(string url) : this(url, (byte[])null, null) { }
 		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-		public WWW(string url, byte[] postData) : this(url, postData, null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
@@ -41,8 +39,7 @@ namespace UnityEngine
 				foreach (var h in headers) if (h.Key != "Content-Type") req.Headers.TryAddWithoutValidation(h.Key, h.Value);
 				using (var res = await http.SendAsync(req))
 				{
-					_bytes = await res.Content.ReadAsByteArrayAsync();
-					_text = Encoding.UTF8.GetString(_bytes);
+					_text = Encoding.UTF8.GetString(await res.Content.ReadAsByteArrayAsync());
 					if (!res.IsSuccessStatusCode) _error = (int)res.StatusCode + " " + res.ReasonPhrase;
 				}
 			}
@@ -53,10 +50,8 @@ namespace UnityEngine
 		public bool isDone => done;
 		/// <summary>"" until done.</summary>
 		public string text => done ? _text : "";
-		public byte[] bytes => done ? _bytes : new byte[0];
 		/// <summary>Null on success.</summary>
 		public string error => done ? _error : null;
-		public void Dispose() { }
 	}
 
 	public class WWWForm
