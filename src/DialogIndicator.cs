@@ -142,35 +142,31 @@ public class DialogIndicator : MonoBehaviour
 
 	public void OnOkButtonPressed()
 	{
-		DialogCloseDelegate d = onOk;
-		Close();
-		if (d != null) d();
+		Press(onOk);
 	}
 
 	public void OnCancelButtonPressed()
 	{
-		DialogCloseDelegate d = onCancel;
-		Close();
-		if (d != null) d();
+		Press(onCancel);
 	}
 
 	public void OnShopButtonPressed()
 	{
-		DialogCloseDelegate d = onShop;
-		Close();
-		if (d != null) d();
+		Press(onShop);
 	}
 
 	public void OnAdButtonPressed()
 	{
-		DialogCloseDelegate d = onAd;
-		Close();
-		if (d != null) d();
+		Press(onAd);
 	}
 
-	void Close()
+	/// <summary>
+	/// Hides the dialog, then calls the pressed button's delegate, if any.
+	/// </summary>
+	void Press(DialogCloseDelegate pressed)
 	{
 		onOk = onCancel = onShop = onAd = null;
 		Hide();
+		if (pressed != null) pressed();
 	}
 }
