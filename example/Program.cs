@@ -1,8 +1,10 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Reflection;
 using System.Text;
+using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -68,6 +70,8 @@ public static class Program
 		Player.Frame (FRAME);
 		Scenes.PlayClips ();
 		Player.Frame (FRAME);
+		said += heard.ToString ();
+		heard.Clear ();
 		return said;
 	}
 
@@ -115,26 +119,85 @@ public static class Program
 			return "unknown type: " + typeName + "\n";
 		}
 		string[] args = words.Skip (1).ToArray ();
-		MethodInfo method = type.GetMethods (BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
-			.FirstOrDefault (m => m.Name == methodName && m.GetParameters ().Count (p => !p.HasDefaultValue) <= args.Length
-				&& m.GetParameters ().Length >= args.Length);
-		if (method == null) {
+		MethodInfo method = null;
+		object[] values = null;
+		Exception parseError = null;
+		foreach (MethodInfo m in type.GetMethods (BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static).Where (m => m.Name == methodName)) {
+			try {
+				values = Arguments (m.GetParameters (), args);
+			} catch (Exception e) when (e is FormatException || e is OverflowException || e is ArgumentException || e is IndexOutOfRangeException) {
+				parseError = e;
+				continue;
+			}
+			if (values != null) {
+				method = m;
+				break;
+			}
+		}
+		FieldInfo field = method == null ? type.GetField (methodName) : null;
+		if (method == null && field == null) {
+			if (parseError != null) {
+				throw parseError;
+			}
 			return "unknown method: " + words [0] + " with " + args.Length + " argument(s)\n";
 		}
 		object target = null;
-		if (!method.IsStatic) {
+		if (!(method?.IsStatic ?? field.IsStatic)) {
 			target = Resources.FindObjectsOfTypeAll (type).OrderBy (o => ((Component)o).gameObject.activeInHierarchy ? 0 : 1).FirstOrDefault ();
 			if (target == null) {
 				return "no live " + typeName + "\n";
 			}
 		}
-		ParameterInfo[] ps = method.GetParameters ();
-		object[] values = new object[ps.Length];
-		for (int i = 0; i < ps.Length; i++) {
-			values [i] = i < args.Length ? Parse (args [i], ps [i].ParameterType) : ps [i].DefaultValue;
+		if (field != null) {
+			// A public field that only the missing game code sets: "call BallCtrl.level 2" sets it.
+			if (args.Length > 0) {
+				field.SetValue (target, Parse (args [0], field.FieldType));
+			}
+			return "= " + Describe (field.GetValue (target)) + "\n";
 		}
 		object result = method.Invoke (target, values);
 		return method.ReturnType == typeof(void) || result is System.Collections.IEnumerator ? string.Empty : "= " + Describe (result) + "\n";
+	}
+
+	/// <summary>
+	/// The values for a method's parameters from the words typed, or null when they don't fit it.
+	/// A delegate parameter gets one that prints what it is handed.
+	/// </summary>
+	static object[] Arguments (ParameterInfo[] ps, string[] args)
+	{
+		object[] values = new object[ps.Length];
+		int next = 0;
+		for (int i = 0; i < ps.Length; i++) {
+			if (typeof(Delegate).IsAssignableFrom (ps [i].ParameterType)) {
+				values [i] = Listener (ps [i].ParameterType);
+			} else if (next < args.Length) {
+				values [i] = Parse (args [next++], ps [i].ParameterType);
+			} else if (ps [i].HasDefaultValue) {
+				values [i] = ps [i].DefaultValue;
+			} else {
+				return null;
+			}
+		}
+		return next == args.Length ? values : null;
+	}
+
+	static readonly StringBuilder heard = new StringBuilder ();
+
+	/// <summary>
+	/// A delegate of the given type that prints its arguments (objects as JSON) when it is called.
+	/// </summary>
+	static Delegate Listener (Type t)
+	{
+		ParameterExpression[] ps = t.GetMethod ("Invoke").GetParameters ().Select (p => Expression.Parameter (p.ParameterType, p.Name)).ToArray ();
+		Expression body = Expression.Call (typeof(Program).GetMethod (nameof (Hear), BindingFlags.NonPublic | BindingFlags.Static),
+			Expression.Constant (t.Name), Expression.NewArrayInit (typeof(object), ps.Select (p => Expression.Convert (p, typeof(object)))));
+		return Expression.Lambda (t, body, ps).Compile ();
+	}
+
+	static void Hear (string name, object[] args)
+	{
+		heard.Append (name).Append (": ").Append (string.Join (", ", args.Select (a =>
+			a == null || a is string || a.GetType ().IsPrimitive || a.GetType ().IsEnum ? Describe (a) : JsonMapper.ToJson (a)))).Append ('\n');
 	}
 
 	static object Parse (string s, Type t)

@@ -42,35 +42,43 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// The home canvas's animation clips, which show and hide its panels (the shop's content). The
-	/// rate panel's hide is left out: its store link waits on the panel while the clip plays.
+	/// The home canvas's animation clips, which show and hide its panels (the shop's content), with
+	/// their lengths: the rate panel's store link waits 0.3 s on the panel while its hide plays.
 	/// </summary>
-	static readonly (string trigger, string panel, bool shown)[] clips = {
-		("Trigger_show_config", "Config", true), ("Trigger_hide_config", "Config", false),
-		("Trigger_hide_achievements", "Achievements", false), ("Trigger_hide_shop", "Shop", false),
+	static readonly (string trigger, string panel, bool shown, float seconds)[] clips = {
+		("Trigger_show_config", "Config", true, 0), ("Trigger_hide_config", "Config", false, 0),
+		("Trigger_hide_achievements", "Achievements", false, 0), ("Trigger_hide_shop", "Shop", false, 0),
+		("Trigger_hide_rate", "Rate", false, 0.5f),
 	};
 
+	static readonly System.Collections.Generic.List<(float end, Transform panel, bool shown)> playing = new System.Collections.Generic.List<(float, Transform, bool)> ();
+
 	/// <summary>
-	/// Plays the clips of the triggers set on the home canvas's Animator since the last call.
+	/// Starts the clips of the triggers set on the home canvas's Animator since the last call, and
+	/// ends those whose length has passed.
 	/// </summary>
 	public static void PlayClips ()
 	{
 		GameObject canvas = Program.Lookup ("GameUI/Canvas");
 		if (canvas == null) {
+			playing.Clear ();
 			return;
 		}
 		Animator animator = canvas.GetComponent<Animator> ();
 		foreach (var clip in clips) {
 			if (animator.GetBool (clip.trigger)) {
 				animator.ResetTrigger (clip.trigger);
-				Transform panel = canvas.transform.Find (clip.panel);
-				if (clip.panel == "Shop") {
-					foreach (Transform child in panel) {
-						child.gameObject.SetActive (clip.shown);
-					}
-				} else {
-					panel.gameObject.SetActive (clip.shown);
+				playing.Add ((Time.time + clip.seconds, canvas.transform.Find (clip.panel), clip.shown));
+			}
+		}
+		foreach (var clip in playing.FindAll (c => c.end <= Time.time)) {
+			playing.Remove (clip);
+			if (clip.panel.name == "Shop") {
+				foreach (Transform child in clip.panel) {
+					child.gameObject.SetActive (clip.shown);
 				}
+			} else {
+				clip.panel.gameObject.SetActive (clip.shown);
 			}
 		}
 	}
@@ -351,7 +359,16 @@ public static class Scenes
 		}
 		GameObject label = Prefab ("Prefabs/DamageLabel");
 		label.AddComponent<Animator> ();
-		label.AddComponent<DamageLabelControl> ();
+		DamageLabelControl labelControl = label.AddComponent<DamageLabelControl> ();
+		// Plain visible colours, as the prefab's inspector would set them.
+		labelControl.NORMAL_COLOR = Color.white;
+		labelControl.CRITICAL_COLOR = Color.yellow;
+		labelControl.HEAL_COLOR = Color.green;
+		labelControl.SKILL_COLOR = Color.blue;
+		labelControl.FEVER_COLOR = new Color (1, 0.5f, 0);
+		labelControl.SP_COLOR = new Color (0, 1, 1);
+		labelControl.LVUP_COLOR = new Color (1, 0, 1);
+		labelControl.SPEEDUP_COLOR = Color.grey;
 		Add<Text> (label, "Number");
 		Add<Text> (label, "Number/Critical");
 		GameObject effect = Prefab ("Prefabs/Effect");
