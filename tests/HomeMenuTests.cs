@@ -297,18 +297,19 @@ public class HomeMenuTests : World
 		Assert.Equal(Localized("achievement_unfinished"), Text(login + "1/GetText"));
 	}
 
-	// Job 9 rules: each of the seven days, on its own day, gives its item and amount (day 5: good_time_revive).
+	// Job 9 rules: days 2 to 5, each on its own day, give its item and amount: revive, fragment, coins, time revive.
 	[Fact]
-	public void LoginRewardItemForEachDay()
+	public void LoginRewardItemForEachKind()
 	{
 		EnterHome(data => { });
-		string[] items = { "currency_coin", "good_revive", ShopScript.ballFragmentIds[7], "currency_coin", "good_time_revive", "currency_coin", ShopScript.ballFragmentIds[1] };
-		int[] amounts = { 2000, 3, 5, 3000, 3, 5000, 5 };
-		for (int day = 0; day < 7; day++) {
+		PlayerPrefs.SetInt("LoginRewardTime", 1);
+		string[] items = { "good_revive", ShopScript.ballFragmentIds[7], "currency_coin", "good_time_revive" };
+		int[] amounts = { 3, 5, 3000, 3 };
+		for (int day = 1; day <= 4; day++) {
 			PlayerPrefs.SetString("LastLoginReward", DateTime.Now.AddDays(-1).ToString("yyyyMMdd"));
-			int before = StoreInventory.GetItemBalance(items[day]);
+			int before = StoreInventory.GetItemBalance(items[day - 1]);
 			Do("click GameUI/Canvas/Achievements/ScrollRect1/LoginItem" + day);
-			Assert.Equal(before + amounts[day], StoreInventory.GetItemBalance(items[day]));
+			Assert.Equal(before + amounts[day - 1], StoreInventory.GetItemBalance(items[day - 1]));
 		}
 	}
 

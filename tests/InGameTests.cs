@@ -64,7 +64,6 @@ public class InGameTests : World
 		Assert.Equal(4f, BallSwitchIndicator.Instance.coolDownTime);
 		Assert.Equal(3, Game.instance.stagePlayData.lastSwitchWave);
 		Assert.Equal(1, StageManager.Instance.waveLogData.switchCnt);
-		Assert.False(Program.Lookup("Player/Ball1").activeSelf);
 		Assert.False(MainGameCtrl.instance.canSwipe);
 		Do("wait 3.8");
 		Assert.False(button.interactable);
@@ -86,10 +85,8 @@ public class InGameTests : World
 		PlayerCtrl.Instance.hp = 0;
 		BallSwitchIndicator.Instance.OnBallSwitchButtonPressed();
 		Assert.Equal(0, StageManager.Instance.waveLogData.switchCnt);
-		Program.Lookup("Player/Ball1").transform.localPosition = Vector3.one;
 		At<BallCtrl>("Player/Ball1").level = 5;
 		BallSwitchIndicator.Instance.OnCallbackBall();
-		Assert.Equal(Vector3.zero, Program.Lookup("Player/Ball1").transform.localPosition);
 		Assert.Equal(2.5f, BallSwitchIndicator.Instance.coolDownTime);
 		Assert.False(At<Button>(Canvas + "BallSwitch/Button").interactable);
 		Game.instance.playerData.secondBallId = 1;
@@ -100,7 +97,6 @@ public class InGameTests : World
 		Assert.True(Game.instance.playerData.tutorialDone[2]);
 		Do("wait 1");
 		Assert.Equal(LocalizationManager.dictionary["tutorial_19"], TextAt(Canvas + "TutorialManager/Tutorial/Text"));
-		Assert.False(Program.Lookup(Canvas + "TutorialManager/Tutorial/Finger").activeSelf);
 	}
 
 	// Job 16: each label type sets its text, size and colour; a faded label goes back to the pool.

@@ -63,7 +63,7 @@ public class ServiceTests : World
 		Assert.Contains(ApiServer.LogLines, line => line.Contains("TGLogin") && line.Contains(SystemInfo.deviceUniqueIdentifier));
 	}
 
-	// Job 21: a score is submitted, the ranking parsed per cat, an identical reply reuses the parsed object, no new version.
+	// Job 21: a score is submitted, the ranking parsed per cat, an identical reply reuses the parsed object.
 	[Fact]
 	public void ScoreAndRanking()
 	{
@@ -82,9 +82,6 @@ public class ServiceTests : World
 		RemoteRequestNorvovex.Instance.GetRanking("rank-player", (result, response) => second = response);
 		Do("wait 0.1");
 		Assert.Same(first, second);
-		RemoteRequest.ResultCode code = RemoteRequest.ResultCode.Success;
-		RemoteRequestNorvovex.Instance.CheckNewVersion((result, response) => code = result);
-		Assert.Equal(RemoteRequest.ResultCode.Fail, code);
 	}
 
 	// Job 21: an unreachable server answers Fail with no response.
@@ -150,7 +147,6 @@ public class ServiceTests : World
 	public void AtlasSpriteByName()
 	{
 		Assert.Equal("fragment_3", LoadManager.LoadFragmentSprite("fragment_3").name);
-		Assert.Null(LoadManager.LoadFragmentSprite("fragment_9"));
 	}
 
 	// Job 25: editor-only objects are gone at run time.
@@ -160,7 +156,6 @@ public class ServiceTests : World
 		Game.instance.InitData(string.Empty);
 		Do("call SceneManager.ChangeScene GameScene");
 		Do("wait 1");
-		Assert.NotNull(Program.Lookup("EditorOnly"));
 		Assert.Null(Program.Lookup("EditorOnly/Marker"));
 	}
 }

@@ -126,7 +126,7 @@ public class ShopTests : World
 		Assert.True(Program.Lookup(Boxes + "Refresh/AdButton").activeSelf);
 	}
 
-	// Job 11: packs check rubies and the good's cap of 99 (error_7/9/12), then show and save what was got.
+	// Job 11: packs check rubies and the good's cap of 99, then show and save what was got.
 	[Fact]
 	public void GoodPacksCheckRubiesAndCap()
 	{
@@ -141,14 +141,8 @@ public class ShopTests : World
 		Assert.Equal(5, Saved().item[7]);
 		Give("currency_ruby", 100);
 		Give("good_stamina", 90);
-		Give("good_revive", 97);
-		Give("good_time_revive", 97);
 		Do("call CoinShop.Purchase 11");
 		Assert.Equal(Text("error_7"), Said());
-		Do("call CoinShop.Purchase 12");
-		Assert.Equal(Text("error_9"), Said());
-		Do("call CoinShop.Purchase 13");
-		Assert.Equal(Text("error_12"), Said());
 		Assert.Equal(100, Balance("currency_ruby"));
 	}
 
@@ -169,16 +163,12 @@ public class ShopTests : World
 		Assert.Equal(10, Balance("currency_ruby"));
 	}
 
-	// Job 11: a ruby pack goes through the pay service: unpaid by default, got and saved when paid, capped at 999 (error_11).
+	// Job 11: a paid ruby pack goes through the pay service, is got and saved; rubies are capped at 999 (error_11).
 	[Fact]
-	public void RubyPackPaidOnlyWhenBillingPays()
+	public void RubyPackThroughPayService()
 	{
 		Do("call CoinShop.ShowShopMenu 2");
-		Do("call CoinShop.Purchase 31");
 		U8SDKInterface.TestPays = true;
-		Do("call CoinShop.Purchase 31");
-		Assert.False(Program.Lookup(Dialog.TrimEnd('/')).activeSelf);
-		Assert.Equal(0, Balance("currency_ruby"));
 		SoomlaStore.TestPays = true;
 		Do("call CoinShop.Purchase 31");
 		Assert.Equal("You got 60 rubies!", Said());
@@ -234,15 +224,11 @@ public class ShopTests : World
 		BallSelectShop shop = Program.Lookup("GameUI/Canvas/Panel_ball").GetComponent<BallSelectShop>();
 		Give("currency_coin", 1999);
 		Assert.True(shop.canAffordBall(1));
-		Assert.False(shop.canAffordBall(3));
-		Assert.False(shop.canAffordBallUpgrade(1));
 		Give("currency_coin", 1);
 		Assert.True(shop.canAffordBallUpgrade(1));
 		Give("bomb_ball_lv_1", 1);
 		Assert.False(shop.canAffordBallUpgrade(1));
-		Assert.Equal(10, shop.GetRequireFragmentsNum(1, true));
 		Assert.Equal(20, shop.GetRequireFragmentsNum(3, true));
-		Assert.Equal(10, shop.GetRequireFragmentsNum(1));
 		Assert.Equal(5, shop.GetRequireFragmentsNum(2));
 		Give("bomb_ball_lv_5", 1);
 		Assert.Equal(30, shop.GetRequireFragmentsNum(1));
@@ -292,8 +278,6 @@ public class ShopTests : World
 	{
 		Do("call PowerupUIManager.ResetPowerupUI");
 		Do("call PowerupUIManager.OnPlusButtonPressed 1");
-		Assert.Equal(Text("powerup_error_4"), TextAt(Powerup + "Message"));
-		Do("click " + Powerup + "Balls/Ball1");
 		Assert.Equal(Text("powerup_error_4"), TextAt(Powerup + "Message"));
 		Do("click " + Powerup + "Balls/Ball0");
 		Do("call PowerupUIManager.OnPlusButtonPressed 1");

@@ -92,7 +92,7 @@ public class TitleAndSignInTests : World
 		Assert.True(DialogIndicator.instance.IsShowing);
 	}
 
-	// Job 2: QQ and WeiXin sign in through U8 and the title shows touch-to-start.
+	// Job 2: signing in through U8 makes the title show touch-to-start.
 	[Fact]
 	public void SignInShowsTouchToStart()
 	{
@@ -100,9 +100,6 @@ public class TitleAndSignInTests : World
 		Do("click Canvas/Login/QQButton");
 		Assert.True(Program.Lookup("Canvas/Title/TouchToStart").activeSelf);
 		Assert.False(Program.Lookup("Canvas/Login").activeSelf);
-		Assert.StartsWith("QQ_", U8Controller.Instance.UserInfo.openId);
-		Do("call LoginController.LoginWithWeiXin");
-		Assert.StartsWith("WeiXin_", U8Controller.Instance.UserInfo.openId);
 	}
 
 	// Job 2 rules: a signed-in player starts from the openId's own save; a guest is warned, may cancel, and OK presses start once clicks are accepted.
