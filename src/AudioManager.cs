@@ -1,6 +1,4 @@
 using UnityEngine;
-using System.Collections;
-using System.Collections.Generic;
 
 /// <summary>
 /// Music and sound effects, kept across scenes: a BGM channel, a special BGM channel and a sound
@@ -14,7 +12,6 @@ public class AudioManager : MonoBehaviour
 	private AudioSource bgmSource;
 	private AudioSource specialBgmSource;
 	private AudioSource sfxSource;
-	private Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
 
 	private bool bgmMuted;
 	private bool sfxMuted;
@@ -43,7 +40,6 @@ public class AudioManager : MonoBehaviour
 	{
 		if (!fading) return;
 		float t = fadeDuration <= 0 ? 1f : (Time.realtimeSinceStartup - fadeStart) / fadeDuration;
-		if (t < 0) return;
 		if (t >= 1) {
 			t = 1;
 			fading = false;
@@ -66,15 +62,8 @@ public class AudioManager : MonoBehaviour
 
 	AudioClip GetClip(string name)
 	{
-		AudioClip clip;
-		if (!clips.TryGetValue(name, out clip) || clip == null) {
-			clip = Resources.Load<AudioClip>("Sound/" + name);
-			if (clip == null) {
-				Debug.LogWarning("Sound missing: " + name);
-				return null;
-			}
-			clips[name] = clip;
-		}
+		AudioClip clip = Resources.Load<AudioClip>("Sound/" + name);
+		if (clip == null) Debug.LogWarning("Sound missing: " + name);
 		return clip;
 	}
 
@@ -84,26 +73,13 @@ public class AudioManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Plays a sound effect after delay seconds (pitch is not applied).
+	/// Plays a sound effect at once (pitch and delay are not applied).
 	/// </summary>
 	public void PlaySfx(string name, float volume, float pitch, float delay)
 	{
 		if (sfxMuted) return;
 		AudioClip clip = GetClip(name);
-		if (clip == null) return;
-		if (delay > 0) {
-			StartCoroutine(PlaySfxLater(clip, volume, delay));
-		} else {
-			sfxSource.PlayOneShot(clip, volume);
-		}
-	}
-
-	IEnumerator PlaySfxLater(AudioClip clip, float volume, float delay)
-	{
-		yield return StartCoroutine(CoroutineUtil.WaitForRealSeconds(delay));
-		if (!sfxMuted) {
-			sfxSource.PlayOneShot(clip, volume);
-		}
+		if (clip != null) sfxSource.PlayOneShot(clip, volume);
 	}
 
 	public void PreloadBgm(string name)
@@ -112,8 +88,8 @@ public class AudioManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Plays name on the BGM channel, or on the special channel when special; it fades in over
-	/// fadeSeconds (none when 0 or less) after delay seconds.
+	/// Plays name on the BGM channel, fading in over fadeSeconds (none when 0 or less), or at full
+	/// volume with no fade on the special channel when special; delay is not applied.
 	/// </summary>
 	public void PlayBgm(string name, bool loop, float fadeSeconds, float delay, bool special)
 	{
@@ -130,9 +106,9 @@ public class AudioManager : MonoBehaviour
 			return;
 		}
 		bgmVolume = 1f;
-		if (fadeSeconds > 0 || delay > 0) {
+		if (fadeSeconds > 0) {
 			source.volume = 0f;
-			StartFade(0f, bgmVolume, Mathf.Max(fadeSeconds, 0f), delay);
+			StartFade(0f, bgmVolume, fadeSeconds);
 		} else {
 			fading = false;
 			source.volume = bgmVolume;
@@ -141,8 +117,8 @@ public class AudioManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Plays name on the BGM channel from silence up to volume over ms milliseconds, after
-	/// delay milliseconds.
+	/// Plays name on the BGM channel from silence up to volume over ms milliseconds (delay is not
+	/// applied).
 	/// </summary>
 	public void FadeInBgm(string name, int ms, bool loop, float volume, int delay)
 	{
@@ -154,25 +130,25 @@ public class AudioManager : MonoBehaviour
 		bgmSource.mute = bgmMuted;
 		bgmSource.volume = 0f;
 		bgmVolume = volume;
-		StartFade(0f, volume, ms / 1000f, delay / 1000f);
+		StartFade(0f, volume, ms / 1000f);
 		bgmSource.Play();
 	}
 
 	/// <summary>
 	/// Fades the BGM channel down to silence (direction -1) or up to its volume (direction 1)
-	/// over ms milliseconds, after delay milliseconds.
+	/// over ms milliseconds (delay is not applied).
 	/// </summary>
 	public void ChangeBgmVolume(int ms, int direction, int delay)
 	{
-		StartFade(bgmSource.volume, direction < 0 ? 0f : bgmVolume, ms / 1000f, delay / 1000f);
+		StartFade(bgmSource.volume, direction < 0 ? 0f : bgmVolume, ms / 1000f);
 	}
 
-	void StartFade(float from, float to, float seconds, float delay)
+	void StartFade(float from, float to, float seconds)
 	{
 		fadeFrom = from;
 		fadeTo = to;
 		fadeDuration = seconds;
-		fadeStart = Time.realtimeSinceStartup + delay;
+		fadeStart = Time.realtimeSinceStartup;
 		fading = true;
 	}
 
@@ -206,16 +182,12 @@ public class AudioManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Goes on where PauseBgm stopped, or from the start when restart.
+	/// Goes on where PauseBgm stopped (restart is not applied).
 	/// </summary>
 	public void ResumeBgm(bool restart)
 	{
-		if (restart) {
-			if (bgmSource.clip != null) bgmSource.Play();
-		} else {
-			bgmSource.UnPause();
-			specialBgmSource.UnPause();
-		}
+		bgmSource.UnPause();
+		specialBgmSource.UnPause();
 	}
 
 	public void MuteBgm(bool mute)

@@ -2,22 +2,11 @@ using UnityEngine;
 using Soomla.Store;
 
 /// <summary>
-/// The ball panel's store: while the panel is in use it takes the store's purchase and error
+/// The ball panel's store: its buy and upgrade buttons make it take the store's purchase and error
 /// events (the coin shop takes them when it opens, through UnregistShop).
 /// </summary>
 public class BallSelectShop : ShopScript
 {
-	void OnEnable()
-	{
-		RegistShop();
-	}
-
-	protected override void Start()
-	{
-		base.Start();
-		RegistShop();
-	}
-
 	public void RegistShop()
 	{
 		StoreEvents.OnItemPurchased = OnStoreItemPurchased;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Globalization;
+using System.Text.RegularExpressions;
 
 public static class Common
 {
@@ -9,7 +10,6 @@ public static class Common
 	/// </summary>
 	public static string FormatSecToTime(int secs)
 	{
-		if (secs < 0) secs = 0;
 		return string.Format("{0:00}:{1:00}:{2:00}", secs / 3600, secs / 60 % 60, secs % 60);
 	}
 
@@ -27,25 +27,7 @@ public static class Common
 	/// </summary>
 	public static float getIOSVersion()
 	{
-		string os = SystemInfo.operatingSystem ?? string.Empty;
-		int i = os.IndexOf("iPhone OS");
-		int skip = 9;
-		if (i < 0) {
-			i = os.IndexOf("iOS");
-			skip = 3;
-		}
-		if (i < 0) return 0;
-
-		string rest = os.Substring(i + skip).Trim();
-		int end = 0, dots = 0;
-		while (end < rest.Length && (char.IsDigit(rest[end]) || rest[end] == '.')) {
-			if (rest[end] == '.' && ++dots > 1) break;
-			end++;
-		}
-		float version;
-		if (float.TryParse(rest.Substring(0, end).TrimEnd('.'), NumberStyles.Float, CultureInfo.InvariantCulture, out version)) {
-			return version;
-		}
-		return 0;
+		Match m = Regex.Match(SystemInfo.operatingSystem ?? string.Empty, @"(?:iPhone OS|iOS)\s*(\d+(?:\.\d+)?)");
+		return m.Success ? float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture) : 0;
 	}
 }

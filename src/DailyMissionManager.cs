@@ -18,8 +18,6 @@ public class DailyMissionManager
 	}
 
 	public const int MISSION_PLAY = 0;
-	public const int MISSION_SWITCH_BALL = 1;
-	public const int MISSION_COIN = 2;
 
 	private static readonly DailyMissionInfo.DailyMission[] missions = {
 		new DailyMissionInfo.DailyMission("daily_mission_play", 3),

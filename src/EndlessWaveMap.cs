@@ -31,12 +31,9 @@ public class EndlessWaveMap : MonoBehaviour
 		isTransport = transport;
 	}
 
-	/// <summary>
-	/// Stages count from 1, so a player with nothing cleared or unlocked is shown stage 1.
-	/// </summary>
 	public void RefreshUI(int lastNum)
 	{
-		tr.Find("Map/StageNum").GetComponent<Text>().text = LocalizationManager.GetReplacableString("wave_map_stage", Mathf.Max(lastNum, 1).ToString());
+		tr.Find("Map/StageNum").GetComponent<Text>().text = LocalizationManager.GetReplacableString("wave_map_stage", lastNum.ToString());
 	}
 
 	public void Show()

@@ -51,14 +51,8 @@ public class EventLogData
 	public static List<Entry> LoadPending()
 	{
 		string json = PlayerPrefs.GetString(PendingKey, string.Empty);
-		if (!string.IsNullOrEmpty(json)) {
-			try {
-				return JsonMapper.ToObject<List<Entry>>(json);
-			} catch (System.Exception e) {
-				Debug.LogWarning("Pending event log could not be read: " + e.Message);
-			}
-		}
-		return new List<Entry>();
+		if (string.IsNullOrEmpty(json)) return new List<Entry>();
+		return JsonMapper.ToObject<List<Entry>>(json);
 	}
 
 	public static void SavePending(List<Entry> list)

@@ -38,11 +38,7 @@ public class EventLogUploader
 
 	static bool IsSuccess(string json)
 	{
-		try {
-			JsonData data = JsonMapper.ToObject(json);
-			return data.Keys.Contains("isSuccess") && (int)data["isSuccess"] == 1;
-		} catch (System.Exception) {
-			return false;
-		}
+		JsonData data = JsonMapper.ToObject(json);
+		return data.Keys.Contains("isSuccess") && (int)data["isSuccess"] == 1;
 	}
 }

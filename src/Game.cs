@@ -8,13 +8,19 @@ using Soomla.Store;
 /// </summary>
 public class Game : MonoBehaviour
 {
-	public static Game instance;
+	private static Game _instance;
+	public static Game instance { get { return _instance; } }
 
+	public PlayerData playerData;
+	public StagePlayData stagePlayData;
+	/// <summary> The saved run; both null when there is none. </summary>
+	public StageSaveData stageSaveData;
+	public PlayerSaveData playerSaveData;
 	/// <summary>
 	/// One row a ball, in ShopScript.ballItemIds order: item id, cost type (a key of
 	/// Config._catballCosts), base attack, attack added per level.
 	/// </summary>
-	public static readonly string[,] MASTER_BALL_DATA = {
+	public string[,] masterBallData = {
 		{ "ninja_ball",   "A", "10", "2" },
 		{ "bomb_ball",    "A", "12", "2" },
 		{ "snow_ball",    "A", "8",  "2" },
@@ -25,12 +31,6 @@ public class Game : MonoBehaviour
 		{ "fighter_ball", "B", "15", "3" },
 	};
 
-	public PlayerData playerData;
-	public StagePlayData stagePlayData;
-	/// <summary> The saved run; both null when there is none. </summary>
-	public StageSaveData stageSaveData;
-	public PlayerSaveData playerSaveData;
-	public string[,] masterBallData;
 	public PowerupCtrl powerupCtrl;
 	public EventLogUploader logUploader;
 	public int ActiveStageId;
@@ -43,17 +43,16 @@ public class Game : MonoBehaviour
 	void Awake()
 	{
 		// A second copy (the title scene loaded again) removes its object.
-		if (instance != null && instance != this) {
+		if (_instance != null && _instance != this) {
 			Destroy(gameObject);
 			return;
 		}
 		DontDestroyOnLoad(gameObject);
-		instance = this;
+		_instance = this;
 
 		powerupCtrl = new PowerupCtrl();
 		logUploader = new EventLogUploader();
 		jumpLevel = new int[4];
-		masterBallData = MASTER_BALL_DATA;
 		// Stands until InitData loads the player's own.
 		playerData = new PlayerData();
 		stagePlayData = new StagePlayData();
@@ -76,11 +75,7 @@ public class Game : MonoBehaviour
 		playerData = null;
 		string json = PlayerPrefs.GetString(PlayerDataKey, string.Empty);
 		if (!string.IsNullOrEmpty(json)) {
-			try {
-				playerData = PlayerData.FromJson(json);
-			} catch (System.Exception e) {
-				Debug.LogWarning("PlayerData could not be read: " + e.Message);
-			}
+			playerData = PlayerData.FromJson(json);
 		}
 
 		isFirstTime = playerData == null;
@@ -108,12 +103,7 @@ public class Game : MonoBehaviour
 	{
 		string json = PlayerPrefs.GetString(key, string.Empty);
 		if (string.IsNullOrEmpty(json)) return null;
-		try {
-			return JsonMapper.ToObject<T>(json);
-		} catch (System.Exception e) {
-			Debug.LogWarning(key + " could not be read: " + e.Message);
-			return null;
-		}
+		return JsonMapper.ToObject<T>(json);
 	}
 
 	public void saveLocalUserData()

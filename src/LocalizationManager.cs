@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Shown texts by key, read from Resources/Localization/&lt;language&gt;.txt (key=value lines;
-/// "\n" in a value is a line break). Staff.txt holds the staff roll's titles and names.
+/// Shown texts by key, read from Resources/Localization/&lt;language&gt;.txt (key=value lines).
+/// Staff.txt holds the staff roll's titles and names.
 /// </summary>
 public static class LocalizationManager
 {
@@ -57,11 +57,11 @@ public static class LocalizationManager
 			Debug.LogError("Localization file missing: " + name);
 			return result;
 		}
-		foreach (string raw in asset.text.TrimStart((char)0xFEFF).Split('\n')) {
+		foreach (string raw in asset.text.Split('\n')) {
 			string line = raw.TrimEnd('\r');
 			int eq = line.IndexOf('=');
-			if (eq <= 0 || line.StartsWith("#")) continue;
-			result[line.Substring(0, eq).Trim()] = line.Substring(eq + 1).Replace("\\n", "\n");
+			if (eq <= 0) continue;
+			result[line.Substring(0, eq).Trim()] = line.Substring(eq + 1);
 		}
 		return result;
 	}

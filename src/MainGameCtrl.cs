@@ -10,7 +10,6 @@ public class MainGameCtrl : MonoBehaviour
 		READY,
 		PLAYING,
 		PAUSED,
-		GAME_OVER,
 	}
 
 	public GAME_STATE state = GAME_STATE.READY;

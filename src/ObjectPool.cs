@@ -7,24 +7,10 @@ using System.Collections.Generic;
 /// </summary>
 public class ObjectPool : MonoBehaviour
 {
-	private static readonly List<ObjectPool> pools = new List<ObjectPool>();
-
 	private Dictionary<GameObject, List<GameObject>> copies = new Dictionary<GameObject, List<GameObject>>();
-	private HashSet<GameObject> members = new HashSet<GameObject>();
-
-	void Awake()
-	{
-		if (!pools.Contains(this)) pools.Add(this);
-	}
-
-	void OnDestroy()
-	{
-		pools.Remove(this);
-	}
 
 	public GameObject Spawn(GameObject prefab)
 	{
-		Awake();
 		List<GameObject> list;
 		if (!copies.TryGetValue(prefab, out list)) {
 			list = new List<GameObject>();
@@ -43,18 +29,13 @@ public class ObjectPool : MonoBehaviour
 			go = Instantiate(prefab) as GameObject;
 			go.name = prefab.name;
 			go.transform.SetParent(transform, false);
+			go.AddComponent<PoolCopy>().pool = this;
 			list.Add(go);
-			members.Add(go);
 		}
 
 		go.SetActive(true);
 		go.SendMessage("OnSpawned", this, SendMessageOptions.DontRequireReceiver);
 		return go;
-	}
-
-	public bool Owns(GameObject go)
-	{
-		return members.Contains(go);
 	}
 
 	public void Put(GameObject go)
@@ -64,18 +45,12 @@ public class ObjectPool : MonoBehaviour
 			go.transform.SetParent(transform, false);
 		}
 	}
+}
 
-	/// <summary>
-	/// The live pool that made go, or null.
-	/// </summary>
-	public static ObjectPool PoolOf(GameObject go)
-	{
-		pools.RemoveAll(p => p == null);
-		foreach (ObjectPool p in pools) {
-			if (p.Owns(go)) return p;
-		}
-		return null;
-	}
+/// <summary> Set on each copy by Spawn: the pool that made it. </summary>
+public class PoolCopy : MonoBehaviour
+{
+	public ObjectPool pool;
 }
 
 public static class ObjectPoolExtensions
@@ -85,9 +60,9 @@ public static class ObjectPoolExtensions
 	/// </summary>
 	public static void Recycle(this GameObject go)
 	{
-		ObjectPool pool = ObjectPool.PoolOf(go);
-		if (pool != null) {
-			pool.Put(go);
+		PoolCopy copy = go.GetComponent<PoolCopy>();
+		if (copy != null && copy.pool != null) {
+			copy.pool.Put(go);
 		} else {
 			Object.Destroy(go);
 		}

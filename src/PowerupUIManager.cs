@@ -65,14 +65,11 @@ public class PowerupUIManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Only an owned ball can be chosen; choosing one starts again from 0 souls.
+	/// Choosing a ball starts again from 0 souls; IncreasePowerupSoul refuses a ball the player does
+	/// not own (code 4).
 	/// </summary>
 	public void OnBallSelected(int ballId)
 	{
-		if (!Game.instance.playerData.ball.ContainsKey(ballId)) {
-			SetText("Message", LocalizationManager.dictionary["powerup_error_4"]);
-			return;
-		}
 		Game.instance.powerupCtrl.powerupTargetBallId = ballId;
 		Game.instance.powerupCtrl.powerupSoulNum = 0;
 		SetText("Message", "");
@@ -86,6 +83,7 @@ public class PowerupUIManager : MonoBehaviour
 		Game.instance.powerupCtrl.powerupSoulNum = 0;
 		SetText("Message", LocalizationManager.GetReplacableString("powerup_done", r[1].ToString()));
 		HeaderUIManager.instance.Refresh();
+		BallSelectorPanelCtrl.instance.InitBallPanels();
 		RefreshUI();
 	}
 

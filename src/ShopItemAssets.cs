@@ -109,7 +109,7 @@ public class ShopItemAssets : IStoreAssets
 		};
 		for (int i = 0; i < ShopScript.ballItemIds.Length; i++) {
 			string ballId = ShopScript.ballItemIds[i];
-			Config.CatballCosts[] costs = Config.Instance._catballCosts[Game.MASTER_BALL_DATA[i, 1]];
+			Config.CatballCosts[] costs = Config.Instance._catballCosts[Game.instance.masterBallData[i, 1]];
 			goods.Add(new LifetimeVG(ballId, "", ballId, new PurchaseWithVirtualItem(COIN_ID, costs[0].coin)));
 			for (int lv = 1; lv <= 5; lv++) {
 				string prev = lv == 1 ? "" : ballId + "_lv_" + (lv - 1);

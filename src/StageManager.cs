@@ -5,7 +5,6 @@ using UnityEngine;
 /// </summary>
 public class StageManager : MonoBehaviour
 {
-	[System.Serializable]
 	public class WaveLogData
 	{
 		public int switchCnt;

@@ -72,10 +72,7 @@ public class U8Controller : MonoBehaviour
 	{
 		hasLogined = true;
 		UserInfo = new U8UserInfo { openId = userId };
-		TouchToStartLabelController title = FindObjectOfType<TouchToStartLabelController>();
-		if (title != null) {
-			title.EnableTouchScreen();
-		}
+		RefreshTitle();
 	}
 
 	public void Logout()

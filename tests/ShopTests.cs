@@ -294,6 +294,7 @@ public class ShopTests : World
 		Do("call PowerupUIManager.OnPlusButtonPressed 1");
 		Assert.Equal(Text("powerup_error_4"), TextAt(Powerup + "Message"));
 		Do("click " + Powerup + "Balls/Ball1");
+		Do("call PowerupUIManager.OnPlusButtonPressed 1");
 		Assert.Equal(Text("powerup_error_4"), TextAt(Powerup + "Message"));
 		Do("click " + Powerup + "Balls/Ball0");
 		Do("call PowerupUIManager.OnPlusButtonPressed 1");
