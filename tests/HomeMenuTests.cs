@@ -216,6 +216,9 @@ public class HomeMenuTests : World
 		EnterHome(RateRuleHolds);
 		Assert.Equal(Localized("rate_description"), Text("Rate/Desc"));
 		Assert.Contains("OpenURL: itms-apps://", Printed("click GameUI/Canvas/Rate/YesButton", "wait 0.3"));
+		Assert.True(Active("Rate"));
+		Do("wait 0.2");
+		Assert.False(Active("Rate"));
 		Assert.Equal(1, SavedPlayer().rateFlag);
 	}
 

@@ -264,12 +264,14 @@ public class ShopTests : World
 		Do("wait 0.1");
 		minus.OnPointerUp(null);
 		Assert.Equal("2", TextAt(Powerup + "SoulNum"));
+		Do("call PowerupUIManager.OnPlusButtonPressed 1");
 		Do("click " + Powerup + "PowerupButton");
-		Assert.Equal("Power-up done! The ball is now Lv.1.", TextAt(Powerup + "Message"));
-		Assert.Equal(2, Saved().ball[0].exp);
-		Assert.Equal(1, Saved().item[5]);
-		Assert.Equal(900, Balance("currency_coin"));
+		Assert.Equal("Power-up done! The ball is now Lv.2.", TextAt(Powerup + "Message"));
+		Assert.Equal(3, Saved().ball[0].exp);
+		Assert.Equal(0, Saved().item[5]);
+		Assert.Equal(850, Balance("currency_coin"));
 		Assert.Equal("0", TextAt(Powerup + "SoulNum"));
+		Assert.Equal("Lv.2", TextAt("GameUI/Canvas/Panel_ball/Balls/Ball0/Level"));
 	}
 
 	// Job 13: refusal codes in order: 4 no owned ball, 2 souls, 3 coins, 1 the player's level.
