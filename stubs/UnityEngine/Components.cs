@@ -50,17 +50,8 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		/// <summary>The first active, enabled camera tagged "MainCamera"; a "Main Camera" is made if there is none.</summary>
-		public static Camera main
-		{
-			get
-			{
-				var c = Object.FindObjectsOfType<Camera>().FirstOrDefault(x => x.enabled && x.CompareTag("MainCamera"));
-				if (c is object) return c;
-				var g = new GameObject("Main Camera") { tag = "MainCamera" };
-				return g.AddComponent<Camera>();
-			}
-		}
+		/// <summary>The first active, enabled camera; a "Main Camera" is made if there is none.</summary>
+		public static Camera main => Engine.Live(typeof(Camera), true).Cast<Camera>().FirstOrDefault(c => c.enabled) ?? new GameObject("Main Camera").AddComponent<Camera>();
 		/// <summary>screen = (width/2 + x - camera.x, height/2 + y - camera.y, z - camera.z).</summary>
 		public Vector3 WorldToScreenPoint(Vector3 p)
 		{

@@ -33,22 +33,18 @@ namespace UnityEngine
 		{
 			var g = o as GameObject ?? (o as Component)?.go;
 			if (g is null) return;
-			if (g.transform._parent is object) Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects: keeping the root of " + g.name);
 			g.transform.root.go.kept = true;
 		}
 		public static Object Instantiate(Object original) => Engine.Copy(original, null, null);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Copy(original, position, rotation);
-		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Copy(original, null, null); }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object FindObjectOfType(Type t) => Engine.Live(t, true).FirstOrDefault();
-		public static T[] FindObjectsOfType<T>() where T : Object { return Engine.Live(typeof(T), true).Cast<T>().ToArray(); }
 	}
 
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> comps = new List<Component>();
 		internal bool kept, asset, self = true;
-		public string tag = "Untagged";
 		public Transform transform { get; private set; }
 		public GameObject gameObject => this;
 
@@ -132,7 +128,6 @@ namespace UnityEngine
 		public GameObject gameObject => go;
 		public Transform transform => go.transform;
 		public override string name { get { return go.name; } set { go.name = value; } }
-		public bool CompareTag(string t) => go.tag == t;
 		/// <summary>Old shortcut for GetComponent&lt;Renderer&gt;().</summary>
 		public Renderer renderer => go.GetComponent<Renderer>();
 		public T GetComponent<T>() => go.GetComponent<T>();
@@ -167,7 +162,6 @@ namespace UnityEngine
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (ReferenceEquals(p, _parent)) return;
-			if (p is object && p.IsChildOf(this)) { Debug.LogError("Cannot parent " + name + " under itself"); return; }
 			Vector3 wp = position; Quaternion wr = rotation;
 			bool was = go.activeInHierarchy;
 			_parent?.kids.Remove(this);
@@ -176,7 +170,6 @@ namespace UnityEngine
 			if (worldPositionStays) { position = wp; rotation = wr; }
 			Engine.Changed(go, was);
 		}
-		public bool IsChildOf(Transform p) { for (var t = this; t is object; t = t._parent) if (ReferenceEquals(t, p)) return true; return false; }
 
 		/// <summary>The child at this path ("A/B/C"); a missing one is created empty (no scenes).</summary>
 		public Transform Find(string path) => Walk(path, true);

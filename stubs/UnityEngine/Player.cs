@@ -6,10 +6,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-#pragma warning disable SYSLIB0050 // Unity's serialization rules are the old ones
-using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
-using UnityEngine.Events;
 
 namespace UnityEngine
 {
@@ -63,7 +60,6 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static string loadedLevelName { get; internal set; } = "";
-		public static int loadedLevel { get; internal set; }
 		/// <summary>Destroys every root object not kept by DontDestroyOnLoad, sets loadedLevelName, lets the host
 		/// build the scene (Player.SceneLoader), then sends OnLevelWasLoaded to the survivors.</summary>
 		public static void LoadLevel(string name) => Engine.LoadLevel(name);
@@ -91,7 +87,6 @@ namespace UnityEngine
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Coroutine> routines = new List<Coroutine>();
 		internal static readonly List<Timer> timers = new List<Timer>();
-		static readonly List<string> levels = new List<string>();
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
 		internal static void Attach(GameObject g, Component c) { c.go = g; g.comps.Add(c); if (c is MonoBehaviour m) behaviours.Add(m); }
@@ -267,23 +262,21 @@ namespace UnityEngine
 			var survivors = new List<GameObject>();
 			foreach (var g in objects.ToArray())
 				if (g.transform._parent is null && !g.dying && !g.asset) { if (g.kept) survivors.Add(g); else Destroy(g); }
-			if (!levels.Contains(name)) levels.Add(name);
 			Application.loadedLevelName = name;
-			Application.loadedLevel = levels.IndexOf(name);
 			if (Player.SceneLoader != null) Player.SceneLoader(name); else Debug.LogWarning("Player.SceneLoader is not set: scene " + name + " is empty");
 			foreach (var g in survivors)
 				if (!g.dying && g.activeInHierarchy)
 					foreach (var m in g.GetComponentsInChildren<MonoBehaviour>())
-						if (m.awoken && !m.dying) Call(m, "OnLevelWasLoaded", Application.loadedLevel);
+						if (m.awoken && !m.dying) Call(m, "OnLevelWasLoaded");
 		}
 		internal static void Reset()
 		{
 			foreach (var g in objects.ToArray()) if (g.transform._parent is null && !g.dying && !g.asset) Destroy(g);
 			foreach (var c in routines.ToArray()) Stop(c);
-			timers.Clear(); levels.Clear();
+			timers.Clear();
 			Time.t = Time.rt = 0; Time.dt = 0; Time.frames = 0; Time.timeScale = 1;
 			Input.pending = Input.tap = false;
-			Application.loadedLevelName = ""; Application.loadedLevel = 0;
+			Application.loadedLevelName = "";
 		}
 
 		// ---- Instantiate: deep copy of a GameObject, its children and components ----
@@ -295,7 +288,7 @@ namespace UnityEngine
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			var root = Clone(src, map);
 			root.name = src.name + "(Clone)";
-			foreach (var kv in map.ToArray()) if (kv.Key is Component c && !(c is Transform)) CopyFields(c, kv.Value, map, 0);
+			foreach (var kv in map.ToArray()) if (kv.Key is Component c && !(c is Transform)) CopyFields(c, kv.Value, map);
 			if (pos.HasValue) root.transform.position = pos.Value;
 			if (rot.HasValue) root.transform.rotation = rot.Value;
 			if (root.activeInHierarchy) Activate(root);
@@ -303,7 +296,7 @@ namespace UnityEngine
 		}
 		static GameObject Clone(GameObject s, Dictionary<object, object> map)
 		{
-			var g = new GameObject(s.name) { self = s.self, tag = s.tag };
+			var g = new GameObject(s.name) { self = s.self };
 			var a = (RectTransform)s.transform; var b = (RectTransform)g.transform;
 			b.localPosition = a.localPosition; b.localRotation = a.localRotation; b.localScale = a.localScale;
 			map[s] = g; map[a] = b;
@@ -318,49 +311,13 @@ namespace UnityEngine
 			foreach (var k in s.transform.kids) { var kg = Clone(k.go, map); kg.transform._parent = b; b.kids.Add(kg.transform); }
 			return g;
 		}
-		/// <summary>Copies what Unity serializes: public fields of storable types (all storable
-		/// fields of engine types); references into the copied hierarchy point to the copies.</summary>
-		static void CopyFields(object a, object b, Dictionary<object, object> map, int depth)
+		/// <summary>The component's own fields (not the engine base classes'; readonly ones stay as constructed);
+		/// a reference into the copied hierarchy points to the copy.</summary>
+		static void CopyFields(Component a, object b, Dictionary<object, object> map)
 		{
-			for (var t = a.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
-			{
-				bool engine = t.Assembly == typeof(Engine).Assembly && (t.Namespace ?? "").StartsWith("UnityEngine");
+			for (var t = a.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 				foreach (var f in t.GetFields(All | BindingFlags.DeclaredOnly))
-					if (!f.IsInitOnly && !f.IsNotSerialized && Storable(f.FieldType) && (engine || f.IsPublic))
-						f.SetValue(b, CopyValue(f.GetValue(a), map, depth));
-			}
-		}
-		static bool Storable(Type t)
-		{
-			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t.IsValueType || typeof(Object).IsAssignableFrom(t) || typeof(UnityEventBase).IsAssignableFrom(t)) return true;
-			if (t.IsArray) return t.GetArrayRank() == 1 && Storable(t.GetElementType());
-			if (t.IsGenericType) return t.GetGenericTypeDefinition() == typeof(List<>) && Storable(t.GetGenericArguments()[0]);
-			return !t.IsAbstract && !t.IsInterface && !typeof(Delegate).IsAssignableFrom(t) && (t.Attributes & TypeAttributes.Serializable) != 0
-				&& !(t.Namespace ?? "").StartsWith("System");
-		}
-		static object CopyValue(object v, Dictionary<object, object> map, int depth)
-		{
-			if (v == null || v is string || v.GetType().IsValueType) return v;
-			if (v is Object o) return map.TryGetValue(o, out var m) ? m : o;
-			if (v is UnityEventBase) return Activator.CreateInstance(v.GetType(), true); // runtime listeners are not copied, as in Unity
-			if (v is Array a)
-			{
-				var r = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
-				for (int i = 0; i < a.Length; i++) r.SetValue(CopyValue(a.GetValue(i), map, depth), i);
-				return r;
-			}
-			if (v is IList l)
-			{
-				var r = (IList)Activator.CreateInstance(v.GetType());
-				foreach (var x in l) r.Add(CopyValue(x, map, depth));
-				return r;
-			}
-			if (depth > 7) return null;
-			var type = v.GetType();
-			var n = type.GetConstructor(All, null, Type.EmptyTypes, null) != null
-				? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
-			CopyFields(v, n, map, depth + 1);
-			return n;
+					if (!f.IsInitOnly) { var v = f.GetValue(a); f.SetValue(b, v is Object o && map.TryGetValue(o, out var m) ? m : v); }
 		}
 	}
 }
