@@ -49,12 +49,9 @@ namespace Soomla.Store
 			return items.FirstOrDefault(i => i.ItemId == itemId);
 		}
 
-		// By market product id; an item id is accepted too.
 		public static PurchasableVirtualItem GetPurchasableItemWithProductId(string productId)
 		{
-			var pvis = items.OfType<PurchasableVirtualItem>();
-			return pvis.FirstOrDefault(p => p.PurchaseType is PurchaseWithMarket m && m.MarketItem.ProductId == productId)
-				?? pvis.FirstOrDefault(p => p.ItemId == productId);
+			return items.OfType<PurchasableVirtualItem>().FirstOrDefault(p => p.PurchaseType is PurchaseWithMarket m && m.MarketItem.ProductId == productId);
 		}
 
 		// The good's upgrades in order: level n is chain[n - 1].
@@ -76,12 +73,6 @@ namespace Soomla.Store
 		const string BalanceKey = "soomla.balance.";
 		const string UpgradeKey = "soomla.upgrade.";
 
-		static void SetInt(string key, int value)
-		{
-			PlayerPrefs.SetInt(key, value);
-			PlayerPrefs.Save();
-		}
-
 		public static int GetItemBalance(string itemId)
 		{
 			return PlayerPrefs.GetInt(BalanceKey + itemId, 0);
@@ -98,16 +89,16 @@ namespace Soomla.Store
 			else if (goodPack != null)
 				GiveItem(goodPack.GoodItemId, goodPack.GoodAmount * amount);
 			else if (item is LifetimeVG)
-				SetInt(BalanceKey + itemId, 1);
+				PlayerPrefs.SetInt(BalanceKey + itemId, 1);
 			else if (upgrade != null)
-				SetInt(UpgradeKey + upgrade.GoodItemId, StoreInfo.UpgradeChain(upgrade.GoodItemId).IndexOf(upgrade) + 1);
+				PlayerPrefs.SetInt(UpgradeKey + upgrade.GoodItemId, StoreInfo.UpgradeChain(upgrade.GoodItemId).IndexOf(upgrade) + 1);
 			else
-				SetInt(BalanceKey + itemId, GetItemBalance(itemId) + amount);
+				PlayerPrefs.SetInt(BalanceKey + itemId, GetItemBalance(itemId) + amount);
 		}
 
 		public static void TakeItem(string itemId, int amount)
 		{
-			SetInt(BalanceKey + itemId, Math.Max(0, GetItemBalance(itemId) - amount));
+			PlayerPrefs.SetInt(BalanceKey + itemId, Math.Max(0, GetItemBalance(itemId) - amount));
 		}
 
 		public static bool CanAfford(string itemId)

@@ -139,14 +139,12 @@ namespace Soomla.Store
 	public class UpgradeVG : VirtualGood
 	{
 		public string GoodItemId;
-		public string NextItemId;
 		public string PrevItemId;
 
 		public UpgradeVG(string goodItemId, string nextItemId, string prevItemId, string name, string description, string itemId, PurchaseType purchaseType)
 			: base(name, description, itemId, purchaseType)
 		{
 			GoodItemId = goodItemId;
-			NextItemId = nextItemId;
 			PrevItemId = prevItemId;
 		}
 	}

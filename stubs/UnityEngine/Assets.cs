@@ -20,8 +20,8 @@ namespace UnityEngine
 	public class AudioClip : Object { }
 	public class RuntimeAnimatorController : Object { }
 
-	/// <summary>Files under the `Resources/` folder beside the running program (.txt/.json/.bytes: TextAsset, .png/.jpg:
-	/// Sprite, .wav/.mp3/.ogg: AudioClip, .controller: RuntimeAnimatorController, named after the file), and the
+	/// <summary>Files under the `Resources/` folder beside the running program (.txt/.json: TextAsset, .png:
+	/// Sprite, .wav: AudioClip, .controller: RuntimeAnimatorController, named after the file), and the
 	/// objects the host added (Player.AddResource). Anything else: null.</summary>
 	public static class Resources
 	{
@@ -72,9 +72,9 @@ namespace UnityEngine
 			if (loaded.TryGetValue(file, out var o)) return o;
 			switch (Path.GetExtension(file).ToLowerInvariant())
 			{
-				case ".txt": case ".json": case ".bytes": case ".xml": case ".csv": case ".html": case ".yaml": o = new TextAsset(File.ReadAllBytes(file)); break;
-				case ".png": case ".jpg": case ".jpeg": o = new Sprite(); break;
-				case ".wav": case ".mp3": case ".ogg": o = new AudioClip(); break;
+				case ".txt": case ".json": o = new TextAsset(File.ReadAllBytes(file)); break;
+				case ".png": o = new Sprite(); break;
+				case ".wav": o = new AudioClip(); break;
 				case ".controller": o = new RuntimeAnimatorController(); break;
 				default: return null;
 			}

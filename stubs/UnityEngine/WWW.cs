@@ -23,10 +23,9 @@ namespace UnityEngine
 		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
-			this.url = url;
-			task = Task.Run(() => Fetch(postData, headers ?? new Dictionary<string, string>()));
+			task = Task.Run(() => Fetch(url, postData, headers ?? new Dictionary<string, string>()));
 		}
-		async Task Fetch(byte[] post, Dictionary<string, string> headers)
+		async Task Fetch(string url, byte[] post, Dictionary<string, string> headers)
 		{
 			try
 			{
@@ -36,7 +35,6 @@ namespace UnityEngine
 					req.Content = new ByteArrayContent(post);
 					req.Content.Headers.ContentType = MediaTypeHeaderValue.Parse(headers.TryGetValue("Content-Type", out var ct) ? ct : "application/x-www-form-urlencoded");
 				}
-				foreach (var h in headers) if (h.Key != "Content-Type") req.Headers.TryAddWithoutValidation(h.Key, h.Value);
 				using (var res = await http.SendAsync(req))
 				{
 					_text = Encoding.UTF8.GetString(await res.Content.ReadAsByteArrayAsync());
@@ -46,7 +44,6 @@ namespace UnityEngine
 			catch (Exception e) { _error = e.InnerException?.Message ?? e.Message; }
 			finally { done = true; }
 		}
-		public string url { get; private set; }
 		public bool isDone => done;
 		/// <summary>"" until done.</summary>
 		public string text => done ? _text : "";

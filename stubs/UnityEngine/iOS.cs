@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not Unity itself): UnityEngine.iOS notifications (records the registration only).
+// Stand-in for the Unity engine (not Unity itself): UnityEngine.iOS notifications (registering does nothing).
 using System;
 
 namespace UnityEngine.iOS
@@ -7,8 +7,6 @@ namespace UnityEngine.iOS
 
 	public static class NotificationServices
 	{
-		/// <summary>Stand-in only: what was last registered for.</summary>
-		public static NotificationType registered;
-		public static void RegisterForNotifications(NotificationType notificationTypes, bool registerForRemote = true) => registered = notificationTypes;
+		public static void RegisterForNotifications(NotificationType notificationTypes, bool registerForRemote = true) { }
 	}
 }
