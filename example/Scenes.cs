@@ -182,9 +182,8 @@ public static class Scenes
 	/// </summary>
 	static void BuildHome ()
 	{
-		// The cat stands under the home camera: Power-up hides the cat's parent, Home shows the camera.
-		GameObject cat = Root ("HomeCamera");
-		cat.AddComponent<Camera> ();
+		Root ("HomeCamera").AddComponent<Camera> ();
+		GameObject cat = Root ("Home3d");
 		Add<HomeCatCtrl> (cat, "Cats");
 		for (int i = 0; i < HomeCatCtrl.CAT_NUM; i++) {
 			Node (cat, "Cats/Cat" + i);

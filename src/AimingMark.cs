@@ -35,7 +35,8 @@ public class AimingMark : MonoBehaviour
 		offset /= canvas.scaleFactor;
 		tr.localPosition = offset;
 
-		// Each call starts its own one-second unlock, so rapid calls unlock on the earliest timer.
+		// Each call restarts the one-second unlock, so the newest aim holds for its full second.
+		StopAllCoroutines ();
 		StartCoroutine (UnlockCoroutine ());
 	}
 

@@ -8,11 +8,10 @@ public class AtlasManager : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		// Dictionary.Add throws on a duplicate sprite name, and calling Start on a second instance
-		// would re-add every name into this shared static map.
+		// The map is static and shared: a second instance or a reloaded scene sets the same names again.
 		Sprite[] sprites = Resources.LoadAll<Sprite> ("Sprite/Atlas/DynamicSprite");
 		foreach (Sprite s in sprites) {
-			dictSprites.Add (s.name, s);
+			dictSprites [s.name] = s;
 		}
 	}
 }

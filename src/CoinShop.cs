@@ -432,7 +432,7 @@ public class CoinShop : ShopScript
             // add time revive
             Game.instance.saveLocalUserData();
 
-            new EventLogData().SaveEventData(EventLogData.EventType.BuyTimeRevive, extra);
+            new EventLogData().SaveEventData(EventLogData.EventType.BuyTimeRevive, pvi.ItemId);
             EventLog.Save(EventLog.EventType.ShopBuySuccess, pvi.ItemId.ToString());
             DialogIndicator.instance.SetDialogTitle(LocalizationManager.dictionary["purchase_success"]);
             DialogIndicator.instance.SetContent(LocalizationManager.GetReplacableString("time_revive_get", new string[] { timeReviveGot.ToString() }));

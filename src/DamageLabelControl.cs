@@ -105,6 +105,7 @@ public class DamageLabelControl : MonoBehaviour
 		damageLabel.color = customColor;
 			customColor.r = (235f / 255f);
 		criticalLabel.color = customColor;
+		criticalLabel.enabled = true;
 
 		damageLabel.fontSize = 40;
 		criticalLabel.fontSize = 25;

@@ -103,6 +103,7 @@ public class FooterScript : MonoBehaviour
 			panelBall.SetActive(true);
 			homeBg.SetActive(true);
 			panelHome.SetActive(true);
+			HomeCatCtrl.Instance.transform.parent.gameObject.SetActive(true);
 			HomeCatCtrl.Instance.transform.gameObject.SetActive(true);
 			HomeCatCtrl.Instance.Refresh();
 			AudioManager.Instance.StopAndPlayNewBgm("main_theme", true, 0.3f, 0f);

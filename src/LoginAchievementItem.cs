@@ -222,9 +222,9 @@ public class LoginAchievementItem : MonoBehaviour {
 	void SetColorOfChildren(Color color, Color textColor) {
 		GetComponent<Image>().color = color;
 		transform.FindChild("IconBorder").GetComponent<Image>().color = color;
-		transform.FindChild("Title").GetComponent<Text>().color = color;
-		transform.FindChild("Desc").GetComponent<Text>().color = color;
+		transform.FindChild("Title").GetComponent<Text>().color = textColor;
+		transform.FindChild("Desc").GetComponent<Text>().color = textColor;
 		transform.FindChild("GetFrame").GetComponent<Image>().color = color;
-		transform.FindChild("GetText").GetComponent<Text>().color = color;
+		transform.FindChild("GetText").GetComponent<Text>().color = textColor;
 	}
 }

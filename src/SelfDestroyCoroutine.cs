@@ -16,7 +16,11 @@ public class SelfDestroyCoroutine : MonoBehaviour {
     void OnEnable()
     {
         // Emission stops at destroyTimer and recycling happens at twice that (1 s, then 2 s by
-        // default), so live particles can fade out.
+        // default), so live particles can fade out. A pooled effect spawned again emits again.
+        foreach (ParticleSystem p in transform.GetComponentsInChildren<ParticleSystem>())
+        {
+            p.enableEmission = true;
+        }
         StartCoroutine(StopEmissionCoroutine(destroyTimer));
         StartCoroutine(DestroyCoroutine(destroyTimer * 2));
     }

@@ -50,10 +50,10 @@ public class ShopUI : MonoBehaviour
         // is not overridden.
         if (targetY > 0)
         {
-            if (contentRectTr.anchoredPosition.y != targetY)
+            var p = targetY;
+            targetY = -1;
+            if (contentRectTr.anchoredPosition.y != p)
             {
-                var p = targetY;
-                targetY = -1;
                 Vector2 v = new Vector3(contentRectTr.anchoredPosition.x, p);
                 contentRectTr.anchoredPosition = v;
             }

@@ -63,6 +63,8 @@ public class StatusLabelControl : MonoBehaviour {
 
         }
 
+        // A newer status restarts the 1.5 s.
+        StopAllCoroutines();
         StartCoroutine(StatusIconHideCoroutine());
 
         // Robots get a higher pop-up, 90 px instead of 60.

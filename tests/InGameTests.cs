@@ -99,7 +99,7 @@ public class InGameTests : World
 		Assert.Equal(LocalizationManager.dictionary["tutorial_19"], TextAt(Canvas + "TutorialManager/Tutorial/Text"));
 	}
 
-	// Job 16: each label type sets its text, size and colour; a faded label goes back to the pool.
+	// Job 16: each label type sets its text, size and colour (a reused staff label shows its title); a faded label goes back to the pool.
 	[Fact]
 	public void DamageLabelsShowAndRecycle()
 	{
@@ -136,6 +136,7 @@ public class InGameTests : World
 		Assert.Equal("A. Person", number.text);
 		Assert.Equal("Lead Programmer", title.text);
 		Assert.Equal(25, title.fontSize);
+		Assert.True(title.enabled);
 		label.FadeOutLabel();
 		Do("wait 0.1");
 		Assert.True(spawned.activeSelf);
@@ -169,7 +170,7 @@ public class InGameTests : World
 		Assert.Equal(new Vector3(-5, 90, 0), status.localPosition);
 	}
 
-	// Job 18: an effect stops emitting at 1 s and goes back to the pool at 2 s.
+	// Job 18: an effect stops emitting at 1 s and goes back to the pool at 2 s; spawned again, it emits.
 	[Fact]
 	public void EffectStopsEmittingThenRecycles()
 	{
@@ -182,6 +183,7 @@ public class InGameTests : World
 		Assert.True(effect.activeSelf);
 		Do("wait 1");
 		Assert.False(effect.activeSelf);
+		Assert.True(Spawn("Effect").transform.Find("Sparks").GetComponent<ParticleSystem>().enableEmission);
 	}
 
 	// Job 19: the share scene poses both balls (the second pair only with a second ball) and the two enemies met.

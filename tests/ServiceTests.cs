@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -142,11 +144,21 @@ public class ServiceTests : World
 		Assert.False(PlayerPrefs.HasKey("difficulty"));
 	}
 
-	// Job 24: the atlas is loaded at start and a sprite is found by name.
+	// Job 24: the atlas is loaded at start and a sprite is found by name; a reloaded title loads it again without a fault.
 	[Fact]
 	public void AtlasSpriteByName()
 	{
 		Assert.Equal("fragment_3", LoadManager.LoadFragmentSprite("fragment_3").name);
+		TextWriter keep = Console.Out;
+		StringWriter printed = new StringWriter();
+		Console.SetOut(printed);
+		try {
+			Player.Reset();
+			Scenes.Start();
+		} finally {
+			Console.SetOut(keep);
+		}
+		Assert.DoesNotContain("Exception", printed.ToString());
 	}
 
 	// Job 25: editor-only objects are gone at run time.

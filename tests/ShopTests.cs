@@ -42,7 +42,7 @@ public class ShopTests : World
 		return PlayerData.FromJson(PlayerPrefs.GetString("PlayerData"));
 	}
 
-	// Job 11: the shop opens on a tab, sells a fragment of the day's box for coins, closes.
+	// Job 11: the shop opens on a tab (tapped again, it leaves later scrolling alone), sells a fragment of the day's box for coins, closes.
 	[Fact]
 	public void ShopOpensOnTabAndSellsFragment()
 	{
@@ -51,7 +51,13 @@ public class ShopTests : World
 		Assert.True(Program.Lookup(Shop + "Base/Header/Item/Frame").activeSelf);
 		Assert.False(Program.Lookup(Shop + "Base/Header/Fragment/Frame").activeSelf);
 		Do("wait 0.1");
-		Assert.Equal(526, ((RectTransform)Program.Lookup(Shop + "ScrollRect/Content").transform).anchoredPosition.y);
+		RectTransform content = (RectTransform)Program.Lookup(Shop + "ScrollRect/Content").transform;
+		Assert.Equal(526, content.anchoredPosition.y);
+		Do("click " + Shop + "Base/Header/Item");
+		Do("wait 0.1");
+		content.anchoredPosition = new Vector2(0, 700);
+		Do("wait 0.1");
+		Assert.Equal(700, content.anchoredPosition.y);
 		Assert.Equal("Rocket Ball Fragment", TextAt(Boxes + "Box1/Name"));
 		Assert.Equal("fragment_4", Program.Lookup(Boxes + "Box1/Image").GetComponent<Image>().sprite.name);
 		Assert.Equal("0/20", TextAt(Boxes + "Box1/CurrentAmount"));
