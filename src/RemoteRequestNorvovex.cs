@@ -171,7 +171,7 @@ public class RemoteRequestNorvovex : MonoBehaviour
         StartCoroutine(RemoteRequest.Instance.Request("user/getRanking", wwwForm, delegate (RemoteRequest.ResultCode result, string jsonString) {
 
             // Parsing runs as a separate coroutine so that it can spread work across frames.
-            StartCoroutine(OnGetRankingFninished(result, jsonString, onFinished));
+            StartCoroutine(OnGetRankingFinished(result, jsonString, onFinished));
 
         }));
     }
@@ -197,7 +197,7 @@ public class RemoteRequestNorvovex : MonoBehaviour
     public static readonly string CAT_TYPE_PUNK = "punk";
     public static readonly string CAT_TYPE_DOG = "dog";
 
-    private IEnumerator OnGetRankingFninished(RemoteRequest.ResultCode  result,string jsonString, DelegateGetRanking onFinished)
+    private IEnumerator OnGetRankingFinished(RemoteRequest.ResultCode  result,string jsonString, DelegateGetRanking onFinished)
     {
         if (result == RemoteRequest.ResultCode.Fail)
         {

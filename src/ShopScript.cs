@@ -260,9 +260,9 @@ public class ShopScript : MonoBehaviour
 
     protected bool isMaxLevelBall(string itemId)
     {
-        int balancielevel = StoreInventory.GetGoodUpgradeLevel(itemId);
+        int upgradeLevel = StoreInventory.GetGoodUpgradeLevel(itemId);
         // Level 5 is the top level, matching the five upgrade rows of the cost table.
-        return (balancielevel >= 5 ? true : false);
+        return (upgradeLevel >= 5 ? true : false);
     }
 
     protected string getItemType(string itemId)
