@@ -166,8 +166,6 @@ public class FooterScript : MonoBehaviour
 				Game.instance.InitOnePlayData();
 				
 				// go to roadMap
-				int totalNum = Game.instance.playerData.stageCleared[Game.instance.playerData.catId];
-				
 				DisplayRoadMap();
 			}
 		}

@@ -31,9 +31,7 @@ public class ProcessingPanel : MonoBehaviour
 	{
 		InitPanelProcessing();
 		
-		Color color;
-		color = new Color(0, 0, 0, 0);
-		transform.GetComponent<Image>().color = color;
+		transform.GetComponent<Image>().color = new Color(0, 0, 0, 0);
 		transform.FindChild("Text").gameObject.SetActive(false);
 		transform.gameObject.SetActive(true);
 	}
@@ -60,10 +58,8 @@ public class ProcessingPanel : MonoBehaviour
 	{
 		InitPanelProcessing();
 		
-		Color color;
 		// A dark overlay at alpha 198/255, about 78% opaque.
-		color = new Color(0, 0, 0, 198f / 255);
-		transform.GetComponent<Image>().color = color;
+		transform.GetComponent<Image>().color = new Color(0, 0, 0, 198f / 255);
 		transform.FindChild("Text").gameObject.SetActive(true);
 		transform.gameObject.SetActive(true);
 	}

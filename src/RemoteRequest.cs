@@ -90,7 +90,7 @@ public class RemoteRequest : MonoBehaviour
             // -1 marks an entry never filled or just cleared.
             if (cacheLastUpdateTime[key] < 0)
             {
-                return null; ;
+                return null;
             }
             // With interval 300 and a fill at Time.time 10, the entry serves until Time.time
             // passes 310.

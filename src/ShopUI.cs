@@ -54,8 +54,7 @@ public class ShopUI : MonoBehaviour
             targetY = -1;
             if (contentRectTr.anchoredPosition.y != p)
             {
-                Vector2 v = new Vector3(contentRectTr.anchoredPosition.x, p);
-                contentRectTr.anchoredPosition = v;
+                contentRectTr.anchoredPosition = new Vector2(contentRectTr.anchoredPosition.x, p);
             }
         }
     }
