@@ -359,6 +359,7 @@ public class CoinShop : ShopScript
         int reviveGot = 0;
         int timeReviveGot = 0;
         int fragmentGot = 0;
+        string extra = string.Empty;
 
         string itemId = pvi.ItemId;
         switch (itemId)
@@ -465,6 +466,7 @@ public class CoinShop : ShopScript
         HideProcessing();
 
         int rubyGot = 0;
+        string k = string.Empty;
         string itemId = pvi.ItemId;
         switch (itemId)
         {
